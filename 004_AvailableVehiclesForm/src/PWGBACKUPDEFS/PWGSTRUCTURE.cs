@@ -1,0 +1,695 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.ComponentModel;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using System.IO;
+using System.Data;
+using System.Linq;
+using System.Text;
+using PWGBACKUPDEFS;
+
+namespace PWGBACKUPDEFS
+{
+  public class PWGSTRUCTURE: IDisposable
+  {
+    public s_INDEX INDEX;
+    public s_DATA DATA;
+    public s_ORI ORI;
+    public s_MOD MOD1;
+    public s_MOD MOD2;
+    public s_MOD MOD3;
+    public s_MOD MOD4;
+    public s_MOD MOD5;
+    public s_DIFF DIFF1;
+    public s_DIFF DIFF2;
+    public s_DIFF DIFF3;
+    public s_DIFF DIFF4;
+    public s_DIFF DIFF5;
+    public s_CFG CFG;
+    public s_PRT PRT;
+    public s_SWPC SWPC;
+    public s_OTHER OTHER;
+    private CONVERT.Convert CNV = new CONVERT.Convert();
+    private bool disposed = false;
+
+    public PWGSTRUCTURE()
+    {
+      INDEX = new PWGBACKUPDEFS.s_INDEX();
+      DATA = new PWGBACKUPDEFS.s_DATA();
+      DATA.CarData.SerialNumber = new byte[8];
+      DATA.CarData.Random = new byte[2];
+      DATA.CarData.PrtFlags = new byte[4];
+      DATA.CarData.DbDiff = new byte[6];
+      DATA.CarData.FILEID = new byte[32];
+      DATA.CarData.ECUUNIQUE = new byte[32];
+      DATA.CarData.DBDIFFID = new byte[32];
+      DATA.CarData.DIFFZONE = new byte[32];
+      DATA.CarData.OriMd5 = new byte[16];
+      DATA.CarData.PrtDesc = new byte[64];
+      ORI = new PWGBACKUPDEFS.s_ORI();
+      MOD1 = new PWGBACKUPDEFS.s_MOD();
+      MOD2 = new PWGBACKUPDEFS.s_MOD();
+      MOD3 = new PWGBACKUPDEFS.s_MOD();
+      MOD4 = new PWGBACKUPDEFS.s_MOD();
+      MOD5 = new PWGBACKUPDEFS.s_MOD();
+      DIFF1 = new PWGBACKUPDEFS.s_DIFF();
+      DIFF2 = new PWGBACKUPDEFS.s_DIFF();
+      DIFF3 = new PWGBACKUPDEFS.s_DIFF();
+      DIFF4 = new PWGBACKUPDEFS.s_DIFF();
+      DIFF5 = new PWGBACKUPDEFS.s_DIFF();
+      CFG = new PWGBACKUPDEFS.s_CFG();
+      PRT = new PWGBACKUPDEFS.s_PRT();
+      SWPC = new PWGBACKUPDEFS.s_SWPC();
+      OTHER = new PWGBACKUPDEFS.s_OTHER();
+    }
+    public void Dispose()
+    {
+      Dispose(true);
+      GC.SuppressFinalize(this);
+    }
+    private void Dispose(bool disposing)
+    {
+      if (!this.disposed)
+      {
+        if (disposing)
+        {
+          if(ORI.M!=null) ORI.M.Dispose();
+          if(MOD1.M!=null)MOD1.M.Dispose();
+          if(MOD2.M!=null)MOD2.M.Dispose();
+          if(MOD3.M!=null)MOD3.M.Dispose();
+          if(MOD4.M!=null)MOD4.M.Dispose();
+          if(MOD5.M!=null)MOD5.M.Dispose();
+          if(CFG.M!=null)CFG.M.Dispose();
+          if(PRT.M!=null)PRT.M.Dispose();
+          if (OTHER.M != null) OTHER.M.Dispose();
+        }
+        this.disposed = true;
+      }
+    }
+    ~PWGSTRUCTURE()
+    {
+      Dispose(false);
+    }
+    public void DumpDATA(s_DATA DATA, ref List<string>DstList)
+    {
+      DstList.Add("Ser.Number: " + BitConverter.ToString(DATA.CarData.SerialNumber).Replace("-", string.Empty));
+      DstList.Add("Customer: " + DATA.CarData.CustomCode);
+      DstList.Add("Type: " + Convert.ToString(DATA.CarData.PWG_Type));
+      DstList.Add("Hardware: " + Convert.ToString(DATA.CarData.PWG_HW, 16).Insert(1, "."));
+      DstList.Add("Firmware: " + Convert.ToString(DATA.CarData.PWG_SW, 16).Insert(1, "."));
+      DstList.Add("Protocol: " + Convert.ToString(DATA.CarData.PWG_Protocol));
+      DstList.Add("Prt SW: " + Convert.ToString(DATA.CarData.PWG_PRT_SW, 16).Insert(1, "."));
+      DstList.Add("ECU Fam.: 0x" + Convert.ToString(DATA.CarData.EcuFam, 16));
+      DstList.Add("ECU Model: 0x" + Convert.ToString(DATA.CarData.EcuModel, 16));
+      DstList.Add("ECU Type: " + DATA.CarData.ECUDesc.Type.Description);
+      DstList.Add("ECU HW: " + DATA.CarData.ECUDesc.HW.Description);
+      DstList.Add("ECU SW: " + DATA.CarData.ECUDesc.SW.Description);
+      DstList.Add("CAL: " + DATA.CarData.ECUDesc.CAL.Description);
+      DstList.Add("VIN/SN: " + DATA.CarData.ECUDesc.VIN.Description);
+      DstList.Add("ECU1: " + DATA.CarData.ECUDesc.ECU1.Description);
+      DstList.Add("ECU2: " + DATA.CarData.ECUDesc.ECU2.Description);
+    }
+    public void BufferToDesc(byte[] SrcBuffer, uint Offset, ref s_DESC Desc)
+    {
+      Desc.Type = SrcBuffer[Offset];
+      Desc.Length = SrcBuffer[Offset + 1];
+      Desc.Description = "";
+      if (Desc.Length == 0) return;
+      byte[] Desc_bytes = new byte[Desc.Length];
+      Array.Copy(SrcBuffer, Offset + 2, Desc_bytes, 0, Desc.Length);
+      if (Desc.Type == 1) //hex
+      {
+        Desc.Description = BitConverter.ToString(Desc_bytes).Replace("-", "");
+      }
+      else
+      {
+        if (Desc.Type == 2) //word
+        {
+          if (Desc.Length % 2 == 1) Desc.Length--;
+          for (int i = 0; i < Desc.Length - 2; i += 2)
+            Array.Reverse(Desc_bytes, i, 2);
+        }
+        if (Desc.Length <= 32 && Array.TrueForAll(Desc_bytes, c => (c & 0x80) == 0))
+          Desc.Description = System.Text.Encoding.ASCII.GetString(Desc_bytes);
+        else
+          Desc.Description = "*****";
+      }
+    }
+    public void StringToDesc(string SrcString, ref s_DESC Desc)
+    {
+      if (SrcString.Length > 20) SrcString = SrcString.Substring(0, 20);
+      Desc.Type = 0;//Ascii
+      Desc.Length = (byte)SrcString.Length;
+      Desc.Description = SrcString;
+    }
+    public void BufferToINDEX(byte[] SrcBuffer, uint Offset,ref s_INDEX INDEX)
+    {
+      INDEX.Header.NumSections = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 12));
+      INDEX.Header.Version = BitConverter.ToUInt16(SrcBuffer, (int)Offset + 14);
+      INDEX.SectionList = new List<s_INDEX_ENTRY>();
+      for (int i = 0; i < INDEX.Header.NumSections; i++)
+      {
+        uint Index_Offset = Offset + (uint)16 + (uint)i * 16;
+        s_INDEX_ENTRY temp;
+        temp.Type = SrcBuffer[Index_Offset];
+        temp.Start = CNV.ReadINT24(SrcBuffer, Index_Offset+1);
+        temp.Length = CNV.ReadINT24(SrcBuffer, Index_Offset+4);
+        temp.CRC32 = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Index_Offset + 7));
+        INDEX.SectionList.Add(temp);
+      }
+    }
+    public int SectionSize(SECTION_ID SectionID)
+    {
+      foreach (s_INDEX_ENTRY E in INDEX.SectionList)
+        if (E.Type == (byte)SectionID) return (int)E.Length;
+      return 0;
+    }
+    public void ApplyDiff(s_ORI ORI, ref s_MOD MOD, ref s_DIFF DIFF)
+    {
+      byte[] O = ORI.M.ToArray();
+      foreach (s_DIFF_BLOCK B in DIFF.BlockList)
+        if (B.Address < O.Length)
+          O[B.Address] = B.Value;
+      MOD.M = new MemoryStream(O);
+      MOD.Desc = DIFF.Data.Desc;
+      MOD.Present = true;
+    }
+    public void CreateDiff(s_DIFF_AREA[] DiffArea, s_ORI ORI, ref s_MOD MOD, ref s_DIFF DIFF)
+    {
+      List<s_DIFF_BLOCK> blocks = new List<s_DIFF_BLOCK>();
+      byte[] O = ORI.M.ToArray();
+      byte[] M = MOD.M.ToArray();
+
+      foreach (s_DIFF_AREA Area in DiffArea)
+      {
+        int AreaStart = Math.Max(Area.Start, 0);
+        int AreaEnd = (int)Math.Min((long)Area.Start + Area.Size, (long)Math.Min(O.Length, M.Length));
+        for (int i = AreaStart; i < AreaEnd; i++)
+        {
+          if (O[i] != M[i])
+          {
+            s_DIFF_BLOCK temp;
+            temp.Address = (uint)i;
+            temp.Value = M[i];
+            blocks.Add(temp);
+          }
+        }
+      }
+      
+      if (blocks.Count * 4 > O.Length)
+      {
+        DIFF.Present = false;
+      }
+      else
+      {
+        DIFF.BlockList = new List<s_DIFF_BLOCK>(blocks);
+        byte[] ModData = new byte[O.Length];
+        Array.Copy(O, ModData, ModData.Length);
+        foreach (s_DIFF_BLOCK B in DIFF.BlockList)
+          ModData[B.Address] = B.Value;
+        DIFF.Data.CRC32Start = 0;
+        DIFF.Data.CRC32Size = (uint)ORI.M.Length;
+        DIFF.Data.CRC32Value = new CRCCOMPUTE.CRC32().Calculate(ModData);
+        DIFF.Data.NumberOfBlocks = (uint)DIFF.BlockList.Count;
+        DIFF.Data.Desc = MOD.Desc;
+        DIFF.Present = true;
+      }
+    }
+    public int VerifyFileID(byte[] ModData, byte[] OriData, s_DATA DATA)
+    {
+      int Result = 0;
+      foreach (s_FILEID E in DATA.FileIDArea)
+      {
+        byte[] O = new byte[E.Size];
+        byte[] M = new byte[E.Size];
+        Array.Copy(OriData, E.Start, O, 0, E.Size);
+        Array.Copy(ModData, E.Start, M, 0, E.Size);
+        if (!M.SequenceEqual(O))
+        {
+          if (DATA.CarData.FILEID[1] == 0x01)
+            Result = 1;
+          else
+            Result = -1;
+          break;
+        }
+      }
+      return Result;
+    }
+    public void BufferToDATA(byte[] SrcBuffer, uint Offset, ref s_DATA DATA)
+    {
+      // SerialNumber
+      Array.Copy(SrcBuffer, Offset, DATA.CarData.SerialNumber, 0, 8);
+      DATA.CarData.CustomCode = System.Text.Encoding.Default.GetString(SrcBuffer, (int)Offset + 16, 5);
+      DATA.CarData.PWG_Type = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 10));
+      DATA.CarData.PWG_HW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 32));
+      DATA.CarData.PWG_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 34));
+      DATA.CarData.PWG_PRT_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 36));
+      DATA.CarData.PWG_Protocol = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 48));
+      DATA.CarData.EcuFam = SrcBuffer[Offset + 50];
+      DATA.CarData.EcuModel = SrcBuffer[Offset + 51];
+      DATA.CarData.EcuOption = SrcBuffer[Offset + 52];
+      DATA.CarData.CommType = SrcBuffer[Offset + 56];
+      DATA.CarData.OriSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 64));
+      DATA.CarData.DatSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 68));
+      Array.Copy(SrcBuffer, (Int32)Offset + 72, DATA.CarData.PrtFlags, 0, 4);
+      Array.Reverse(SrcBuffer, (int)Offset + 72, 4);
+      DATA.CarData.CksCode = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 76));
+      Array.Copy(SrcBuffer, Offset + 80, DATA.CarData.Random, 0, 2);
+      Array.Copy(SrcBuffer, Offset + 88, DATA.CarData.DbDiff, 0, 6);
+      BufferToVehicleInfo(SrcBuffer, Offset + 96, ref DATA.CarData.ECUDesc);
+      Array.Copy(SrcBuffer, Offset + 320, DATA.CarData.FILEID, 0, 32);
+      int FileIDEntries = Math.Min((int)DATA.CarData.FILEID[0], (DATA.CarData.FILEID.Length - 4) / 4);
+      DATA.FileIDArea = new s_FILEID[FileIDEntries];
+      for (int i = 0; i < FileIDEntries; i++)
+      {
+        DATA.FileIDArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.FILEID, (uint)(4 + i * 4));
+        DATA.FileIDArea[i].Size = DATA.CarData.FILEID[(4 + i * 4) + 3];
+      }
+      Array.Copy(SrcBuffer, Offset + 352, DATA.CarData.ECUUNIQUE, 0, 32);
+      Array.Copy(SrcBuffer, Offset + 384, DATA.CarData.DBDIFFID, 0, 32);
+      int Md5Entries = Math.Min((int)DATA.CarData.DBDIFFID[1], (DATA.CarData.DBDIFFID.Length - 8) / 6);
+      DATA.MD5Area = new MD5COMPUTE.MD5Area[Md5Entries];
+      for (int i = 0; i < Md5Entries; i++)
+      {
+        DATA.MD5Area[i].Start = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)(8 + i * 6));
+        DATA.MD5Area[i].Size = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)(8 + i * 6 + 3)) - DATA.MD5Area[i].Start;
+      }
+      Array.Copy(SrcBuffer, Offset + 416, DATA.CarData.DIFFZONE, 0, 32);
+      int DiffZoneEntries = Math.Min((int)DATA.CarData.DIFFZONE[3], (DATA.CarData.DIFFZONE.Length - 8) / 6);
+      DATA.DiffArea = new s_DIFF_AREA[DiffZoneEntries];
+      for (int i = 0; i < DiffZoneEntries; i++)
+      {
+        DATA.DiffArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)(8 + i * 6));
+        DATA.DiffArea[i].Size = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)(8 + i * 6 + 3)) - DATA.DiffArea[i].Start;
+      }
+      Array.Copy(SrcBuffer, Offset + 448, DATA.CarData.OriMd5, 0, 16);
+      Array.Copy(SrcBuffer, Offset + 480, DATA.CarData.PrtDesc, 0, 64);
+      DATA.Present = true;
+    }
+    public void BufferToVehicleInfo(byte[] SrcBuffer, uint Offset, ref s_ECU_DESC ECUDesc)
+    {
+      uint i = 0;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.Type);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.HW);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.SW);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.CAL);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.VIN);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.ECU1);
+      i++;
+      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.ECU2);
+      i++;
+    }
+    public void BufferToORI(byte[] SrcBuffer, uint Offset, uint Size, ref s_ORI ORI)
+    {
+      ORI.M = new System.IO.MemoryStream();
+      ORI.M.Write(SrcBuffer, (int)Offset, (int)Size);
+      ORI.Present = true;
+    }
+    public void BufferToMOD(byte[] SrcBuffer, uint Offset, uint Size, ref s_MOD MOD)
+    {
+      MOD.M = new System.IO.MemoryStream();
+      BufferToDesc(SrcBuffer, Offset, ref MOD.Desc);
+      MOD.M.Write(SrcBuffer, (int)Offset + 32, (int)Size - 32);
+      MOD.Present = true;
+    }
+    public void AssignSection(SECTION_ID SectionID, byte[] SrcBuffer, string Desc)
+    {
+      switch (SectionID)
+      {
+        case SECTION_ID.ORI:
+          ORI.M = new System.IO.MemoryStream(SrcBuffer);
+          ORI.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          ORI.Present = true;
+          break;
+        case SECTION_ID.MOD1:
+          StringToDesc(Desc, ref MOD1.Desc);
+          MOD1.M = new System.IO.MemoryStream(SrcBuffer);
+          MOD1.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          MOD1.Present = true;
+          break;
+        case SECTION_ID.MOD2:
+          StringToDesc(Desc, ref MOD2.Desc);
+          MOD2.M = new System.IO.MemoryStream(SrcBuffer);
+          MOD2.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          MOD2.Present = true;
+          break;
+        case SECTION_ID.MOD3:
+          StringToDesc(Desc, ref MOD3.Desc);
+          MOD3.M = new System.IO.MemoryStream(SrcBuffer);
+          MOD3.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          MOD3.Present = true;
+          break;
+        case SECTION_ID.MOD4:
+          StringToDesc(Desc, ref MOD4.Desc);
+          MOD4.M = new System.IO.MemoryStream(SrcBuffer);
+          MOD4.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          MOD4.Present = true;
+          break;
+        case SECTION_ID.MOD5:
+          StringToDesc(Desc, ref MOD5.Desc);
+          MOD5.M = new System.IO.MemoryStream(SrcBuffer);
+          MOD5.M.Write(SrcBuffer, 0, SrcBuffer.Length);
+          MOD5.Present = true;
+          break;
+      }
+    }
+    public void BufferToDIFF(byte[] SrcBuffer, uint Offset, uint Size, ref s_DIFF DIFF)
+    {
+      DIFF.Data.CRC32Start = CNV.ReadINT24(SrcBuffer, Offset);
+      DIFF.Data.CRC32Size = CNV.ReadINT24(SrcBuffer, Offset + 3);
+      DIFF.Data.CRC32Value = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 6));
+      BufferToDesc(SrcBuffer, Offset + 16, ref DIFF.Data.Desc);
+      DIFF.Data.NumberOfBlocks = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 48));
+      DIFF.BlockList = new List<s_DIFF_BLOCK>();
+      long AvailableBlocks = Math.Max(((long)SrcBuffer.Length - Offset - 64) / 4, 0);
+      for (int i = 0; i < DIFF.Data.NumberOfBlocks && i < AvailableBlocks; i++)
+      {
+        uint DiffOffset = Offset + 64 + (uint)i * 4;
+        s_DIFF_BLOCK DiffBlock;
+        DiffBlock.Address = CNV.ReadINT24(SrcBuffer, DiffOffset);
+        DiffBlock.Value = SrcBuffer[DiffOffset + 3];
+        DIFF.BlockList.Add(DiffBlock);
+      }
+      DIFF.Present = true;
+    }
+    public void BufferToPRT(byte[] SrcBuffer, uint Offset, uint Size, ref s_PRT PRT)
+    {
+      PRT.M = new System.IO.MemoryStream();
+      PRT.M.Write(SrcBuffer, (int)Offset, (int)Size);
+      PRT.Present = true;
+    }
+    public void BufferToCFG(byte[] SrcBuffer, uint Offset, uint Size, ref s_CFG CFG)
+    {
+      CFG.M = new System.IO.MemoryStream();
+      CFG.M.Write(SrcBuffer, (int)Offset, (int)Size);
+      CFG.Present = true;
+    }
+    public void BufferToSWPC(byte[] SrcBuffer, uint Offset, uint Size, ref s_SWPC SWPC)
+    {
+      SWPC.Data.Counter = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset));
+      SWPC.Data.Bypass = SrcBuffer[Offset+16];
+      SWPC.Present = true;
+    }
+    public void BufferToOTHER(byte[] SrcBuffer, uint Offset, uint Size, ref s_OTHER OTHER)
+    {
+      OTHER.M = new System.IO.MemoryStream();
+      OTHER.M.Write(SrcBuffer, (int)Offset, (int)Size);
+      OTHER.Present = true;
+    }
+    public byte[] DATAToBuffer(s_DATA DATA)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 1024));
+      Array.Copy(DATA.CarData.SerialNumber, 0, Buffer, 0, 8);
+      Array.Copy(Enumerable.ToArray(Enumerable.Repeat((byte)0x00, 4)), 0, Buffer, 8, 4);
+      Array.Copy(System.Text.Encoding.Default.GetBytes(DATA.CarData.CustomCode), 0, Buffer, 16, 5);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Type)), 0, Buffer, 10, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_HW)), 0, Buffer, 32, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_SW)), 0, Buffer, 34, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_PRT_SW)), 0, Buffer, 36, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Protocol)), 0, Buffer, 48, 2);
+      Buffer[50] = DATA.CarData.EcuFam;
+      Buffer[51] = DATA.CarData.EcuModel;
+      Buffer[52] = DATA.CarData.EcuOption;
+      Buffer[56] = DATA.CarData.CommType;
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.OriSize)), 0, Buffer, 64, 4);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.DatSize)), 0, Buffer, 68, 4);
+      Array.Copy(DATA.CarData.PrtFlags, 0, Buffer, 72, 4);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.CksCode)), 0, Buffer, 76, 4);
+      Array.Copy(DATA.CarData.Random, 0, Buffer, 80, 2);
+      Array.Copy(DATA.CarData.DbDiff, 0, Buffer, 88, 6);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.Type), 0, Buffer, 96, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.HW), 0, Buffer, 128, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.SW), 0, Buffer, 160, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.CAL), 0, Buffer, 192, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.VIN), 0, Buffer, 224, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU1), 0, Buffer, 256, 32);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU2), 0, Buffer, 288, 32);
+      Array.Copy(DATA.CarData.FILEID, 0, Buffer, 320, 32);
+      Array.Copy(DATA.CarData.ECUUNIQUE, 0, Buffer, 352, 32);
+      Array.Copy(DATA.CarData.DBDIFFID, 0, Buffer, 384, 32);
+      Array.Copy(DATA.CarData.DIFFZONE, 0, Buffer, 416, 32);
+      Array.Copy(DATA.CarData.OriMd5, 0, Buffer, 448, 16);
+      Array.Copy(DATA.CarData.PrtDesc, 0, Buffer, 480, 64);
+      return Buffer;
+    }
+
+    public string DATAToEcuID(s_DATA DATA)
+    {
+      string ret = string.Format("00{0:X2}{1:X2}{2:X2}", DATA.CarData.PWG_Protocol, DATA.CarData.EcuFam, DATA.CarData.EcuModel);
+
+      return ret;
+    }
+    public byte[] DescToBuffer(s_DESC Desc)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 32));
+      Buffer[0] = Desc.Type;
+      Buffer[1] = Desc.Length;
+      byte[] _buff;
+      _buff = System.Text.Encoding.ASCII.GetBytes(Desc.Description);
+      Array.Copy(_buff, 0, Buffer, 2, _buff.Length);
+      return Buffer;
+    }
+
+    public byte[] ORIToBuffer(s_ORI ORI)
+    {
+      byte[] Buffer = ORI.M.ToArray();
+      return Buffer;
+    }
+
+    public byte[] MODToBuffer(s_MOD MOD)//it is assumed that MOD.DESC already contains the description as needed.
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)MOD.M.Length + 32));
+      Array.Copy(DescToBuffer(MOD.Desc), 0, Buffer, 0, 32);
+      MOD.M.Position = 0;
+      MOD.M.Read(Buffer, 32, (int)MOD.M.Length);
+      return Buffer;
+    }
+    public byte[] DIFFToBuffer(s_DIFF DIFF)//it is assumed that DIFF.DESC already contains the description as needed.
+    {
+      int size = 64 + 4 * DIFF.BlockList.Count;
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, size));
+      Array.Copy(DescToBuffer(DIFF.Data.Desc), 0, Buffer, 16, 32);
+      CNV.WriteINT24(DIFF.Data.CRC32Start, Buffer, 0);
+      CNV.WriteINT24(DIFF.Data.CRC32Size, Buffer, 3);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.CRC32Value)), 0, Buffer, 6, 4);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.NumberOfBlocks)), 0, Buffer, 48, 4);
+      for (int i = 0; i < DIFF.BlockList.Count; i++)
+      {
+        uint DiffOffset = (uint)(64 + i * 4);
+        CNV.WriteINT24(DIFF.BlockList.ElementAt(i).Address, Buffer, DiffOffset);
+        Buffer[DiffOffset + 3] = DIFF.BlockList.ElementAt(i).Value;
+      }
+      return Buffer;
+    }
+    public byte[] CFGToBuffer(s_CFG CFG)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)CFG.M.Length));
+      Array.Copy(CFG.M.GetBuffer(), Buffer, CFG.M.Length);
+      return Buffer;
+    }
+    public byte[] PRTToBuffer(s_PRT PRT)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)PRT.M.Length));
+      Array.Copy(PRT.M.GetBuffer(), Buffer, PRT.M.Length);
+      return Buffer;
+    }
+    public byte[] OTHERToBuffer(s_OTHER OTHER)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)OTHER.M.Length));
+      Array.Copy(OTHER.M.GetBuffer(), Buffer, OTHER.M.Length);
+      return Buffer;
+    }
+    public byte[] SWPCToBuffer(s_SWPC SWPC)
+    {
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 128));
+      Buffer[16] = SWPC.Data.Bypass;
+      Array.Copy(BitConverter.GetBytes(SWPC.Data.Counter), 0, Buffer, 0, 2);
+      return Buffer;
+    }
+    public int CreateCompressedMod(ref byte[] Buff)
+    {
+      int Result;
+      byte[] Desc = new byte[32];
+      byte[] Data = new byte[Buff.Length - Desc.Length];
+      Array.Copy(Buff, 0, Desc, 0, Desc.Length);
+      Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
+      byte[] retCompressed = null;
+      Result = Compress(Data, ref retCompressed);
+      if (Result != 0) return Result;
+      Buff = new byte[Desc.Length + retCompressed.Length];
+      Array.Copy(Desc, 0, Buff, 0, Desc.Length);
+      Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+      return 0;
+    }
+    public int DecompressMod(ref byte[] Buff)
+    {
+      int Result;
+      byte[] Desc = new byte[32];
+      byte[] Data = new byte[Buff.Length - Desc.Length];
+      Array.Copy(Buff, 0, Desc, 0, Desc.Length);
+      Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
+      byte[] retCompressed = null;
+      Result = Decompress(Data, ref retCompressed);
+      if (Result != 0) return Result;
+      Buff = new byte[Desc.Length + retCompressed.Length];
+      Array.Copy(Desc, 0, Buff, 0, Desc.Length);
+      Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+      return 0;
+    }
+    public int CreateCompressedDiff(ref byte[] Buff)
+    {
+      int Result;
+      byte[] Data = null;
+      byte[] Desc = null;
+      if (Buff.Length == 64)
+      {
+        Desc = new byte[64];
+        Data = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 16));
+        Array.Copy(Buff, 0, Desc, 0, Desc.Length);
+      }
+      else
+      {
+        Desc = new byte[64];
+        Data = new byte[Buff.Length - Desc.Length];
+        Array.Copy(Buff, 0, Desc, 0, Desc.Length);
+        Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
+      }
+      byte[] retCompressed = null;
+      Result = Compress(Data, ref retCompressed);
+      if (Result != 0) return Result;
+      Buff = new byte[Desc.Length + retCompressed.Length];
+      Array.Copy(Desc, 0, Buff, 0, Desc.Length);
+      Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+      return 0;
+    }
+    public int DecompressDiff(ref byte[] Buff)
+    {
+      int Result;
+      byte[] Desc = new byte[64];
+      byte[] Data = new byte[Buff.Length - Desc.Length];
+      Array.Copy(Buff, 0, Desc, 0, Desc.Length);
+      Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
+      byte[] retCompressed = null;
+      Result = Decompress(Data, ref retCompressed);
+      if (Result != 0) return Result;
+      if ((retCompressed.Length == 16) && (retCompressed.All(x => x.Equals((byte)0xFF))))
+        Buff = Desc;
+      else
+      {
+        Buff = new byte[Desc.Length + retCompressed.Length];
+        Array.Copy(Desc, 0, Buff, 0, Desc.Length);
+        Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+      }
+      return 0;
+    }
+    public int GenericDecompress(ref byte[] Buff)
+    {
+      int Result = Decompress(Buff, ref Buff);
+      if (Result != 0) return Result;
+      return 0;
+    }
+    public int GenericCompress(ref byte[] Buff)
+    {
+      int Result = Compress(Buff, ref Buff);
+      if (Result != 0) return Result;
+      return 0;
+    }
+    public int Compress(byte[] Data, ref byte[] Compressed)
+    {
+      byte[] File_Header = new byte[8];
+      MemoryStream input = new MemoryStream(Data);
+      MemoryStream output = new MemoryStream();
+      // +0,3 Original length
+      File_Header[0] = (byte)(input.Length >> 16);
+      File_Header[1] = (byte)(input.Length >> 8);
+      File_Header[2] = (byte)(input.Length);
+      // +3,4 CRC
+      uint file_crc = (uint)new ZCompression.Crc.CRC32().GetCrc32(input);
+      File_Header[3] = (byte)(file_crc >> 24);
+      File_Header[4] = (byte)(file_crc >> 16);
+      File_Header[5] = (byte)(file_crc >> 8);
+      File_Header[6] = (byte)(file_crc);
+      File_Header[7] = 0; //Compressed Type
+      try
+      {
+        using (ZCompression.Zlib.ZlibStream ouStream = new ZCompression.Zlib.ZlibStream(output, ZCompression.Zlib.CompressionMode.Compress, ZCompression.Zlib.CompressionLevel.Level6, true))
+        {
+          ouStream.Write(Data, 0, Data.Length);
+          ouStream.Close();
+        }
+      }
+      catch (Exception ex)
+      {
+        string s = ex.Message;
+        input.Dispose();
+        output.Dispose();
+        return 97;
+      }
+      Compressed = new byte[File_Header.Length + output.ToArray().Length];
+      Array.Copy(File_Header, 0, Compressed, 0, File_Header.Length);
+      Array.Copy(output.ToArray(), 0, Compressed, File_Header.Length, output.ToArray().Length);
+      return 0;
+    }
+
+    public int Decompress(byte[] Data, ref byte[] Decompressed)
+    {
+      ZCompression.Crc.CRC32 CrcChecker = new ZCompression.Crc.CRC32();
+      uint file_crc;
+      ushort file_len;
+      byte[] File_Header = new byte[8];
+      byte[] Compressed = new byte[Data.Length - File_Header.Length];
+      Array.Copy(Data, 0, File_Header, 0, File_Header.Length);
+      Array.Copy(Data, File_Header.Length, Compressed, 0, Compressed.Length);
+      System.IO.MemoryStream input = new System.IO.MemoryStream(Compressed);
+      MemoryStream output = new MemoryStream();
+      file_len = File_Header[0];
+      file_len <<= 8;
+      file_len |= File_Header[1];
+      file_len <<= 8;
+      file_len |= File_Header[2];
+      file_crc = File_Header[3];
+      file_crc <<= 8;
+      file_crc |= File_Header[4];
+      file_crc <<= 8;
+      file_crc |= File_Header[5];
+      file_crc <<= 8;
+      file_crc |= File_Header[6];
+      try
+      {
+        using (ZCompression.Zlib.ZlibStream outStream = new ZCompression.Zlib.ZlibStream(output, ZCompression.Zlib.CompressionMode.Decompress, ZCompression.Zlib.CompressionLevel.Level6, true))
+        {
+          outStream.Write(Compressed, 0, Compressed.Length);
+          CrcChecker.SlurpBlock(output.ToArray(), 0, output.ToArray().Length);
+          UInt32 curCrc = (UInt32)CrcChecker.Crc32Result;
+          if (!(curCrc == file_crc))
+          {
+            input.Dispose();
+            output.Dispose();
+            return 97;
+          }
+          else
+          {
+            CrcChecker.Reset();
+            Decompressed = output.ToArray();
+            outStream.Close();
+            return 0;
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        string s = ex.Message;
+        input.Dispose();
+        output.Dispose();
+        return 97;
+      }
+    }
+  }
+}

@@ -1,0 +1,259 @@
+using PWGPUBLICLOG;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using CONVERT;
+
+namespace PWGDATALOGGING
+{
+    public class PWGDataLogging
+    {
+        private int Shift = 0;
+        s_HEADER Header;
+        s_RESULT_INDEX r_Index;
+        public PWGDataLogging()
+        {
+        }
+
+        public void getFileFromDevices(byte[] DataFile, ref DataSet Values)
+        {
+            List<s_SIGNAL> Signals = new List<s_SIGNAL>();
+
+            List<s_RESULT> Results = new List<s_RESULT>();
+
+            readHeader(DataFile);
+
+            readSignals(DataFile, ref Signals);
+            r_Index = new s_RESULT_INDEX();
+            Signals.ForEach(x => r_Index.DATALENGHT += x.Lenght);
+            r_Index.SIZE = r_Index.DATALENGHT + 2 + 4;
+            r_Index.CHECKSUM = r_Index.SIZE - 2;
+            r_Index.TIMESTAMP = r_Index.SIZE - 2 - 4;
+
+            readResults(DataFile, ref Results);
+
+            BufferToDataset(Signals, Results, ref Values);
+
+
+        }
+
+        private void readHeader(byte[] Src)
+        {
+            Header.Version = new byte[2];
+            Array.Copy(Src, 0, Header.Version, 0, 2);
+            Version Ver = new Version(Header.Version[0], Header.Version[1]);
+            if (Ver.Equals(new Version(1, 0)))
+            {
+                Shift = 3;
+            }
+            Header.Signal = Src[2];
+
+        }
+
+        private void readSignals(byte[] Src, ref List<s_SIGNAL> Signals)
+        {
+            int offset = 16;
+
+            for (int i = 0; i < Header.Signal; i++)
+            {
+                s_SIGNAL element = new s_SIGNAL();                
+
+                element.StartPosition = Src[offset+Shift];
+                element.Lenght = Src[offset + 1 + Shift];
+                element.ByteOrder = Src[offset + 2 + Shift];
+
+                element.p1 = new byte[4];
+                element.p2 = new byte[4];
+                element.p3 = new byte[4];
+                element.p4 = new byte[4];
+
+                Array.Copy(Src, offset + 4 + Shift, element.p1, 0, 4);
+                Array.Copy(Src, offset + 8 + Shift, element.p2, 0, 4);
+                Array.Copy(Src, offset + 12 + Shift, element.p3, 0, 4);
+                Array.Copy(Src, offset + 16 + Shift, element.p4, 0, 4);
+
+                element.Minimum = new byte[4];
+                element.Maximum = new byte[4];
+
+                Array.Copy(Src, offset + 20 + Shift, element.Minimum, 0, 4);
+                Array.Copy(Src, offset + 24 + Shift, element.Maximum, 0, 4);
+
+                element.Description = new byte[32];
+
+                Array.Copy(Src, offset + 32 + Shift, element.Description, 0, 32);
+
+                Signals.Add(element);
+
+                offset += 64+Shift;
+            }
+
+        }
+
+        private void readResults(byte[] Src, ref List<s_RESULT> Results)
+        {
+            int offset = 16 + (64 + Shift) * Header.Signal;
+            byte[] dataBuffer = new byte[Src.Length - offset];
+            Array.Copy(Src, offset, dataBuffer, 0, dataBuffer.Length);
+            int offset3 = 0;
+            do
+            {
+                s_RESULT Result = new s_RESULT();
+                Result.Data = new byte[r_Index.DATALENGHT];
+                Result.Checksum = new byte[2];
+                Result.TimeStamp = new byte[4];
+
+                Array.Copy(dataBuffer, offset3, Result.Data, 0, r_Index.DATALENGHT);
+                Array.Copy(dataBuffer, offset3 + r_Index.TIMESTAMP, Result.TimeStamp, 0, 4);
+                Array.Copy(dataBuffer, offset3 + r_Index.CHECKSUM, Result.Checksum, 0, 2);
+
+                byte[] input = new byte[r_Index.DATALENGHT+4];
+
+                Array.Copy(Result.Data, 0, input, 0, r_Index.DATALENGHT);
+                Array.Copy(Result.TimeStamp, 0, input, r_Index.TIMESTAMP, 4);
+
+                if (checksumCorrect(input, Result.Checksum))
+                {
+
+                    Results.Add(Result);
+
+                    offset3 += r_Index.SIZE;
+                }
+            } while (offset3 < dataBuffer.Length);
+
+
+        }
+
+        private bool checksumCorrect(byte[] Input, byte[] Comparer)
+        {
+            ushort cs = (ushort)BitConverter.ToInt16(Comparer.Reverse().ToArray(), 0);
+
+            if (checksum(Input) != cs) return false;
+            return true;
+        }
+
+        private ushort checksum(byte[] Buff)
+        {
+            ushort cs = 0;
+            for (int i = 0; i < Buff.Length; i++)
+            {
+                cs += Buff[i];
+            }
+            return cs;
+        }
+
+        private float BinaryToPhysic(short Value, byte[] P1, byte[] P2, byte[] P3, byte[] P4)
+        {
+            float calCoeff_1 = BitConverter.ToSingle(P1, 0);
+            float calCoeff_2 = BitConverter.ToSingle(P2, 0);
+            float calCoeff_3 = BitConverter.ToSingle(P3, 0);
+            float calCoeff_4 = BitConverter.ToSingle(P4, 0);
+            float fPhysic = (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
+            return fPhysic;
+        }
+
+        private float BinaryToPhysic(int Value, byte[] P1, byte[] P2, byte[] P3, byte[] P4)
+        {
+            float calCoeff_1 = BitConverter.ToSingle(P1, 0);
+            float calCoeff_2 = BitConverter.ToSingle(P2, 0);
+            float calCoeff_3 = BitConverter.ToSingle(P3, 0);
+            float calCoeff_4 = BitConverter.ToSingle(P4, 0);
+
+            float fPhysic = (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
+
+            return fPhysic;
+        }
+
+        private string DescryptionToString(byte[] Desc)
+        {
+            string str = System.Text.Encoding.ASCII.GetString(Desc);
+            return str.TrimEnd('\0');
+
+        }
+
+        private void BufferToDataset(List<s_SIGNAL> Signals, List<s_RESULT> Results, ref DataSet DataGrid)
+        {
+            DataTable dt = new DataTable();
+
+            dt.Clear();
+            dt.TableName = "Results";
+
+            dt.Columns.Add("Time[s]", typeof(decimal));
+
+            uint previousTimeStamp = 0;
+            uint thisTimeStamp = 0;
+            uint compensation = 0;
+
+            foreach (var element in Signals)
+            {
+                s_SIGNAL signal = element;
+                dt.Columns.Add(DescryptionToString(signal.Description), typeof(float));
+
+            }
+            foreach (var item in Results)
+            {
+                int col = 1;
+                DataRow row = dt.NewRow();
+                
+                CONVERT.Convert cnvTimeStamp= new CONVERT.Convert();
+                thisTimeStamp = cnvTimeStamp.ReverseUInt32(BitConverter.ToUInt32(item.TimeStamp, 0));
+                uint msec = thisTimeStamp - previousTimeStamp;
+
+                foreach (var element in Signals)
+                {
+                    s_SIGNAL signal = element;
+                    int nValue = 0;
+                    float fMin = BitConverter.ToSingle(signal.Minimum, 0);
+                    float fMax = BitConverter.ToSingle(signal.Maximum, 0);
+                    if (signal.Lenght > 1)
+                    {
+                        byte[] tmp = new byte[signal.Lenght];
+                        Array.Copy(item.Data, (int)signal.StartPosition, tmp, 0, (int)signal.Lenght);
+
+                        if (signal.ByteOrder != 0)
+                            nValue = BitConverter.ToInt32(tmp, 0);
+                        else
+                            nValue = BitConverter.ToInt32(tmp.Reverse().ToArray(), 0);
+                    }
+                    else
+                    {
+                        nValue = item.Data[(int)signal.StartPosition];
+                    }
+
+                    var fPhysic = BinaryToPhysic(nValue, signal.p1, signal.p2, signal.p3, signal.p4);
+
+                    if (fPhysic > fMax)
+                    {
+                        fPhysic = fMax;
+                    }
+                    else if (fPhysic < fMin)
+                    {
+                        fPhysic = fMin;
+                    }
+                    row[col] = fPhysic;
+                    col++;
+
+
+                }
+                if (Results.FindIndex(x => x.TimeStamp.Equals(item.TimeStamp)) > 0)
+                {
+                    row[0] = Math.Round(((decimal)msec + compensation) / 1000, 2);
+                }
+                else
+                {
+                    row[0] = 0;
+                }
+
+                compensation = (uint)(decimal.Parse(row[0].ToString()) * 1000);
+                dt.Rows.Add(row);
+                previousTimeStamp = thisTimeStamp;
+
+            }
+
+            DataGrid.Tables.Clear();
+            DataGrid.Tables.Add(dt);
+
+        }
+
+    }
+}
