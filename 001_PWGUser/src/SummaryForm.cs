@@ -107,7 +107,7 @@ namespace PWGUser
                     U.BufferToINDEX(Buffer, 0, ref U.INDEX);
                     // Section type 0 holds the device and vehicle data; First throws if the index
                     // lists no type-0 section, so the header is expected to always carry one.
-                    int Size = U.INDEX.SectionList.First(x => (x.Type.Equals((byte)0))).Length;
+                    int Size = (int)U.INDEX.SectionList.First(x => (x.Type.Equals((byte)0))).Length;
                     // Buffer is reused: the header bytes are replaced by the section bytes, so
                     // nothing after this line may read header offsets from Buffer.
                     i = StaticGlobals.PWGIII.DownloadSection(0, 0, Size, ref Buffer);

@@ -16,6 +16,16 @@ namespace PWGCOMMAND
 {
     public class PWGCommand
     {
+        /// <summary>
+        /// Result codes of the public calls: 0, or the error byte of a NEGATIVE reply.
+        /// </summary>
+        public enum Errors
+        {
+            PWGIII_ENOERROR = 0,
+            PWGIII_EDELETEFILE = 0x43,
+            PWGIII_ECREATEFILE = 0x60,
+        }
+
         #region DEFINE_VARIABLE
 
         #region PWG_STATUS_VARIABLES

@@ -1,4 +1,3 @@
-using Microsoft.Office.Interop.Excel;
 using TRANSLATE;
 using System.Security.AccessControl;
 using System.Security.Principal;

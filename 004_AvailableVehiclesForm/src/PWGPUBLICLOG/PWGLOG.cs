@@ -11,7 +11,6 @@ using System.Text;
 using System.IO;
 using System.Data;
 using ZCompression;
-using PWGCheckSum;
 using PWGResources;
 using PWGBACKUPDEFS;
 using CONVERT;
