@@ -1,4 +1,4 @@
-namespace TelviBex
+namespace CRCCOMPUTE
 {
     /// <summary>
     /// This class is used to calculate and get a CRC-32 checksum
@@ -90,6 +90,18 @@ namespace TelviBex
         public uint GetChecksum()
         {
             return _checksum;
+        }
+
+        /// <summary>
+        /// Calculates the CRC-32 of a whole byte array (the zlib CRC-32).
+        /// </summary>
+        /// <param name="data">byte array</param>
+        /// <returns>Checksum</returns>
+        public uint Calculate(byte[] data)
+        {
+            _checksum = 0;
+            AddZone(data, 0, (uint)data.Length);
+            return GetChecksum();
         }
     }
 }
