@@ -2582,10 +2582,9 @@ namespace PWGCOMMAND
             int oldlen = OldName.Length;
             int newlen = NewName.Length;
 
-            // Length covers the sub-command, the old-name length byte, the old name, the new name
-            // and 1 more byte. The new name has no length prefix of its own and runs up to the
-            // checksum.
-            int len = oldlen + newlen + 3;
+            // Length covers the sub-command, the old-name length byte, the old name and the new
+            // name. The new name has no length prefix of its own and runs up to the checksum.
+            int len = oldlen + newlen + 2;
 
             Index = 0;
             Command[Index++] = USB_GET_IDENTIFICATION;
