@@ -12,7 +12,7 @@ public static class DeviceFolder
     /// </summary>
     public static string Create()
     {
-        string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "device");
+        string source = Path.Combine(Path.GetDirectoryName(typeof(DeviceFolder).Assembly.Location), "device");
         string folder = Path.Combine(Path.GetTempPath(), "pwgdevice-" + Guid.NewGuid().ToString("N"));
         foreach (string dir in Directory.GetDirectories(source, "*", SearchOption.AllDirectories))
             Directory.CreateDirectory(folder + dir.Substring(source.Length));
