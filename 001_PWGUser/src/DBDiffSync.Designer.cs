@@ -1,0 +1,98 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PWGUser
+{
+    partial class DBDiffSync
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DBDiffSync));
+            this.textBoxInstrDBDiff = new System.Windows.Forms.Label();
+            this.buttonStart = new System.Windows.Forms.Button();
+            this.labelTitle = new System.Windows.Forms.Label();
+            this.progressBar = new System.Windows.Forms.ProgressBar();
+            this.SuspendLayout();
+            // 
+            // textBoxInstrDBDiff
+            // 
+            resources.ApplyResources(this.textBoxInstrDBDiff, "textBoxInstrDBDiff");
+            this.textBoxInstrDBDiff.BackColor = System.Drawing.SystemColors.Info;
+            this.textBoxInstrDBDiff.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.textBoxInstrDBDiff.Name = "textBoxInstrDBDiff";
+            // 
+            // buttonStart
+            // 
+            resources.ApplyResources(this.buttonStart, "buttonStart");
+            this.buttonStart.Name = "buttonStart";
+            this.buttonStart.UseVisualStyleBackColor = true;
+            this.buttonStart.Click += new System.EventHandler(this.buttonStart_Click);
+            // 
+            // labelTitle
+            // 
+            this.labelTitle.BackColor = System.Drawing.Color.LightGray;
+            this.labelTitle.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            resources.ApplyResources(this.labelTitle, "labelTitle");
+            this.labelTitle.Name = "labelTitle";
+            // 
+            // progressBar
+            // 
+            resources.ApplyResources(this.progressBar, "progressBar");
+            this.progressBar.Name = "progressBar";
+            // 
+            // DBDiffSync
+            // 
+            resources.ApplyResources(this, "$this");
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ControlBox = false;
+            this.Controls.Add(this.progressBar);
+            this.Controls.Add(this.labelTitle);
+            this.Controls.Add(this.buttonStart);
+            this.Controls.Add(this.textBoxInstrDBDiff);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "DBDiffSync";
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+            this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
+            this.Shown += new System.EventHandler(this.DBDiffSync_Shown);
+            this.VisibleChanged += new System.EventHandler(this.DBDiffSync_VisibleChanged);
+            this.ResumeLayout(false);
+
+        }//InitializeComponent
+
+        #endregion
+
+        private Label textBoxInstrDBDiff;
+        private Button buttonStart;
+        private Label labelTitle;
+        private ProgressBar progressBar;
+    }//class DBDiffSync
+}//namespace

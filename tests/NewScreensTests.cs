@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PWGCOMMAND;
+using PWGGlobals;
+using PWGTEMPLATE;
+using Xunit;
+
+/// <summary>
+/// The vehicles screen and the template upgrade, through the program's own code against the device
+/// stand-in.
+/// </summary>
+public class NewScreensTests
+{
+    private static readonly string ProtocolDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProgramData", "Protocol");
+
+    [Fact]
+    public void VehiclesScreen_ShowsTheListOfTheDeviceContract()
+    {
+        DeviceFolder.Create();
+        Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+        s_DEVICE_INFO info = new s_DEVICE_INFO();
+        Assert.Equal(0, StaticGlobals.PWGIII.IdentifyDevice(0, ref info));
+
+        // as MainForm: the contract's node, then its default list (no custom list shipped)
+        StaticGlobals.s_VEHICLE_INFO vehicles = StaticGlobals.VehicleInfo.First(v => v.VehicleType == info.Contracts);
+        AvailableVehiclesForm.AvailableVehiclesForm form = new AvailableVehiclesForm.AvailableVehiclesForm(false);
+        form.VehiclesFileName = Path.Combine(ProtocolDir, vehicles.VehiclesFileName + StaticGlobals.VehicleList.DefaultListFileExt);
+
+        DataGridView grid = (DataGridView)form.Controls["dataGridViewVehicles"];
+        Assert.Equal("AUTO", vehicles.VehiclesFileName);
+        Assert.Equal(3, grid.Rows.Count);
+        Assert.Equal("Fiat", grid.Rows[0].Cells[0].Value);
+        Assert.True(grid.ReadOnly);
+    }
+
+    [Fact]
+    public void UpgradeSteps_SendTheTemplateOfAnSltToTheDevice()
+    {
+        string device = DeviceFolder.Create();
+        Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+        string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        string src = Path.Combine(work, "src"), tmp = Path.Combine(work, "tmp");
+        Directory.CreateDirectory(src);
+        Directory.CreateDirectory(tmp);
+        StaticGlobals.ProtocolsDir = work;
+
+        // the package: graphics without bitmaps (libgdiplus cannot draw into the 16 bpp RGB565
+        // bitmap Upload_Image makes), the vehicle list and the .TPL
+        using (Ionic.Zip.ZipFile gph = new Ionic.Zip.ZipFile())
+            gph.Save(Path.Combine(src, "GRAPH.GPH"));
+        File.Copy(Path.Combine(ProtocolDir, "AUTO.LST"), Path.Combine(src, "AUTO.LST"));
+        s_TEMPLATE tpl = new s_TEMPLATE("") { VehicleGroup = "CAR", DeviceName = "Reseller", GraphicsFileName = "GRAPH", VehiclesFileName = "AUTO" };
+        tpl.LanguageList.Add(new s_TEMPLATE_LANGUAGE("ENU", true));
+        StaticGlobals.PWGTemplate.SaveToXML(tpl, Path.Combine(src, "T.TPL"));
+        using (Ionic.Zip.ZipFile slt = new Ionic.Zip.ZipFile())
+        {
+            slt.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
+            slt.AddDirectory(src, "");
+            slt.Save(Path.Combine(work, "T.SLT"));
+        }
+
+        // as UpgradeForm: extract, load the .TPL, then the steps in their order
+        ZCompression.Zip.ZipFile zip = new ZCompression.Zip.ZipFile(Path.Combine(work, "T.SLT"));
+        zip.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
+        foreach (ZCompression.Zip.ZipEntry entry in zip.Entries)
+            using (MemoryStream ms = new MemoryStream())
+            {
+                Assert.True(StaticGlobals.Common.ExtractZipEntry(zip, entry.FileName, ms) >= 0);
+                File.WriteAllBytes(Path.Combine(tmp, Path.GetFileName(entry.FileName)), ms.ToArray());
+            }
+        zip.Dispose();
+        s_TEMPLATE loaded = new s_TEMPLATE("");
+        Assert.Equal(0, StaticGlobals.PWGTemplate.LoadFromXML(Path.Combine(tmp, "T.TPL"), ref loaded));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateGraphics(tmp, loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateLanguageIndex(loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateCustomLanguages(tmp, loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateCustomDatalogging(tmp, loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateReseller(loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateStartupLanguage(loaded, 0));
+        Assert.Equal(0, StaticGlobals.UpgradeTemplateVehicleList(tmp, loaded, 0, false));
+
+        string[] onDevice = Directory.GetFiles(device, "*", SearchOption.AllDirectories);
+        Assert.Equal("Reseller", File.ReadAllText(onDevice.Single(f => Path.GetFileName(f).Equals("Reseller.dat", StringComparison.OrdinalIgnoreCase))));
+        Assert.Equal(3, File.ReadAllLines(onDevice.Single(f => Path.GetFileName(f).Equals("AUTOCST.DAT", StringComparison.OrdinalIgnoreCase))).Length);
+        Directory.Delete(work, true);
+    }
+}//class NewScreensTests
