@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class NewScreensTests
 {
-    private static readonly string ProtocolDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProgramData", "Protocol");
+    private static readonly string ProtocolDir = Path.Combine(Path.GetDirectoryName(typeof(NewScreensTests).Assembly.Location), "ProgramData", "Protocol");
 
     [Fact]
     public void VehiclesScreen_ShowsTheListOfTheDeviceContract()

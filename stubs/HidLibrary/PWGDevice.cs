@@ -60,8 +60,13 @@ namespace HidLibrary
         /// </summary>
         internal string HostPath(string devicePath)
         {
-            string[] parts = devicePath.Replace("<root>", "").Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries);
-            string path = Path.Combine(new string[] { Root }.Concat(parts).ToArray());
+            // The device's file system ignores case, as FAT does: an existing entry is found whatever its case.
+            string path = Root;
+            foreach (string part in devicePath.Replace("<root>", "").Split(new char[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string found = Directory.Exists(path) ? Directory.GetFileSystemEntries(path).FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) : null;
+                path = found ?? Path.Combine(path, part);
+            }
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             return path;
         }

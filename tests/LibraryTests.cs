@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using PWGDATALOGGING;
+using PWGGlobals;
+using PWGTEMPLATE;
+using PWGVEHICLELIST;
+using Xunit;
+
+/// <summary>
+/// The library calls offered to other callers: datalogging, vehicle lists and the StaticGlobals
+/// helpers built on them.
+/// </summary>
+public class LibraryTests
+{
+    private static readonly string ProtocolDir = Path.Combine(Path.GetDirectoryName(typeof(LibraryTests).Assembly.Location), "ProgramData", "Protocol");
+
+    [Fact]
+    public void DataLogging_GivesOneRowARecordWithItsTimeAndPhysicalValue()
+    {
+        // version 2.0 (no shift), one 1-byte signal: physic = (1 * v + 0) / (0 * v + 1), clamped to 0..100
+        byte[] file = new byte[16 + 64 + 2 * 7];
+        file[0] = 2; file[2] = 1;
+        Array.Copy(BitConverter.GetBytes(1f), 0, file, 16 + 4, 4);
+        Array.Copy(BitConverter.GetBytes(1f), 0, file, 16 + 16, 4);
+        Array.Copy(BitConverter.GetBytes(100f), 0, file, 16 + 24, 4);
+        System.Text.Encoding.ASCII.GetBytes("RPM").CopyTo(file, 16 + 32);
+        int[] values = { 5, 200 };
+        uint[] times = { 1000, 3500 };
+        for (int i = 0; i < 2; i++)
+        {
+            int at = 80 + i * 7;
+            file[at] = (byte)values[i];
+            byte[] ts = BitConverter.GetBytes(times[i]).Reverse().ToArray();
+            ts.CopyTo(file, at + 1);
+            ushort cks = (ushort)(file[at] + ts.Sum(b => b));
+            file[at + 5] = (byte)(cks >> 8);
+            file[at + 6] = (byte)cks;
+        }
+
+        DataSet values = new DataSet();
+        new PWGDataLogging().getFileFromDevices(file, ref values);
+
+        DataTable table = values.Tables["Results"];
+        Assert.Equal(new[] { "Time[s]", "RPM" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+        Assert.Equal(2, table.Rows.Count);
+        Assert.Equal(5f, table.Rows[0][1]);
+        Assert.Equal(100f, table.Rows[1][1]);
+        Assert.Equal(2.5m, table.Rows[1][0]);
+    }
+
+    [Fact]
+    public void VehicleList_SavedAsLstAndDat_KeepsItsRowsAndGroup()
+    {
+        s_VEHICLE_FILE list = new s_VEHICLE_FILE("");
+        StaticGlobals.VehicleList.LoadFromFile(Path.Combine(ProtocolDir, "AUTO.LST"), ref list);
+        string lst = Path.GetTempFileName(), dat = Path.GetTempFileName();
+        StaticGlobals.VehicleList.SaveToFile(list, lst);
+        StaticGlobals.VehicleList.SaveToDAT(list, dat, list.fileVersion);
+
+        s_VEHICLE_FILE again = new s_VEHICLE_FILE("");
+        StaticGlobals.VehicleList.LoadFromFile(lst, ref again);
+        Assert.Equal("CAR", again.Group);
+        Assert.Equal(list.Vehicles.Select(v => v.Brand + v.ECUVersion), again.Vehicles.Select(v => v.Brand + v.ECUVersion));
+        string[] rows = File.ReadAllLines(dat);
+        Assert.Equal(list.Vehicles.Count, rows.Length);
+        Assert.Equal(13, rows[0].Split(';').Length);
+    }
+
+    [Fact]
+    public void TemplateVehicleListInfo_NamesTheBrandsOfTheTemplateList()
+    {
+        StaticGlobals.ProtocolsDir = ProtocolDir;
+        s_TEMPLATE template = new s_TEMPLATE("") { VehicleGroup = "CAR", Version = "2.00" };
+        Assert.Equal("Fiat" + Environment.NewLine + "Volkswagen" + Environment.NewLine + "Ford" + Environment.NewLine,
+                     StaticGlobals.TemplateVehicleListInfo(template, false));
+
+        template.Version = "1.00";
+        for (int i = 0; i < 7; i++)
+            template.VehicleList.Add(new s_TEMPLATE_VEHICLE("B" + i));
+        Assert.EndsWith("B4" + Environment.NewLine + "...", StaticGlobals.TemplateVehicleListInfo(template, false));
+        Assert.Contains("B6", StaticGlobals.TemplateVehicleListInfo(template, true));
+    }
+
+    [Fact]
+    public void CustomVehicleList_OfTheDevice_GivesTheInstalledProtocols()
+    {
+        DeviceFolder.Create();
+        Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+        string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(work);
+        StaticGlobals.ProtocolsDir = work;
+        StaticGlobals.GroupList.Clear();
+        StaticGlobals.GroupList.Add(new VELRIRIX.s_GROUP { ID = "CAR" });
+        Assert.False(StaticGlobals.IsCustomVehicleListPresent(0));
+
+        byte[] list = System.Text.Encoding.ASCII.GetBytes(string.Join("\r\n", File.ReadAllLines(Path.Combine(ProtocolDir, "AUTO.LST")).Where(l => !l.StartsWith("##"))));
+        Assert.Equal(0, StaticGlobals.PWGIII.UploadFile(0, "\\user\\AUTOCST.DAT", list, list.Length));
+        Assert.True(StaticGlobals.IsCustomVehicleListPresent(0));
+
+        List<string> protocols = new List<string>();
+        StaticGlobals.MakeAvailableProtocolList(ref protocols);
+        StaticGlobals.ProtocolsList = protocols;
+        Assert.Equal(new[] { "001" }, protocols);
+        Assert.False(StaticGlobals.IsProtocolInstalled("PF001.prt"));
+        Assert.True(StaticGlobals.IsProtocolInstalled("PF002.prt"));
+    }
+
+    [Fact]
+    public void MakePreview_DrawsTheLogoOfATemplateGraphicsFile()
+    {
+        string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(work);
+        using (Bitmap logo = new Bitmap(40, 30))
+        {
+            using (Graphics g = Graphics.FromImage(logo))
+                g.Clear(Color.Red);
+            logo.Save(Path.Combine(work, "logo.bmp"), System.Drawing.Imaging.ImageFormat.Bmp);
+        }
+        using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
+        {
+            zip.AddFile(Path.Combine(work, "logo.bmp"), "");
+            zip.Save(Path.Combine(work, "T.GPH"));
+        }
+
+        Image preview = null;
+        StaticGlobals.MakePreview(Path.Combine(work, "T.GPH"), ref preview);
+        Bitmap thumb = new Bitmap(preview);
+        Assert.Equal(new Size(100, 75), thumb.Size);
+        Assert.Equal(Color.Red.ToArgb(), thumb.GetPixel(5, 5).ToArgb());
+        Assert.NotEqual(Color.Red.ToArgb(), thumb.GetPixel(90, 70).ToArgb());
+    }
+}
