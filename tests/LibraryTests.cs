@@ -23,17 +23,17 @@ public class LibraryTests
     {
         // version 2.0 (no shift), one 1-byte signal: physic = (1 * v + 0) / (0 * v + 1), clamped to 0..100
         byte[] file = new byte[16 + 64 + 2 * 7];
-        file[0] = 2; file[2] = 1;
+        file[0] = 2; file[2] = 1; file[17] = 1;
         Array.Copy(BitConverter.GetBytes(1f), 0, file, 16 + 4, 4);
         Array.Copy(BitConverter.GetBytes(1f), 0, file, 16 + 16, 4);
         Array.Copy(BitConverter.GetBytes(100f), 0, file, 16 + 24, 4);
         System.Text.Encoding.ASCII.GetBytes("RPM").CopyTo(file, 16 + 32);
-        int[] values = { 5, 200 };
+        int[] raw = { 5, 200 };
         uint[] times = { 1000, 3500 };
         for (int i = 0; i < 2; i++)
         {
             int at = 80 + i * 7;
-            file[at] = (byte)values[i];
+            file[at] = (byte)raw[i];
             byte[] ts = BitConverter.GetBytes(times[i]).Reverse().ToArray();
             ts.CopyTo(file, at + 1);
             ushort cks = (ushort)(file[at] + ts.Sum(b => b));
