@@ -36,6 +36,20 @@ public class NewScreensTests
     }
 
     [Fact]
+    public void DownloadAndDBDiff_ReadTheUniqueAndSendTheDatabaseFiles()
+    {
+        string device = DeviceFolder.Create();
+        Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+        byte[] unique = null;
+        Assert.Equal(0, StaticGlobals.PWGIII.Download_Unique(0, ref unique));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(device, "data", "UNIQUE.BIN")), unique);
+
+        string dbDiffDir = Path.Combine(Path.GetDirectoryName(ProtocolDir), "DataBase");
+        Assert.Equal(0, StaticGlobals.PWGIII.Update_DBList(0, dbDiffDir));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(dbDiffDir, "DB0001.dat")), File.ReadAllBytes(Path.Combine(device, "Protocol", "DB0001.dat")));
+    }
+
+    [Fact]
     public void UpgradeSteps_SendTheTemplateOfAnSltToTheDevice()
     {
         string device = DeviceFolder.Create();

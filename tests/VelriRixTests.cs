@@ -73,6 +73,31 @@ namespace PWGUser.Tests
         }
 
         [Fact]
+        public void EraseDevice_NeedsTheServiceKey_AndEndsInItsRefusal()
+        {
+            int port = FreePort();
+            HttpListener server = LicenceServer.Server.Start(port);
+            string old = SetServiceUrl("http://127.0.0.1:" + port + "/pwg3service.asmx");
+            try
+            {
+                SetTranslation("en-US");
+                string device = DeviceFolder.Create();
+                Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+                byte[] unique = System.IO.File.ReadAllBytes(System.IO.Path.Combine(device, "data", "UNIQUE.BIN"));
+
+                string message = "";
+                Assert.Equal((int)CVelriRix.Error.PWGS_ENOAUTH, StaticGlobals.EraseDevice(0, ref message));
+                Assert.Equal("Not authorized", message);
+                Assert.Equal(unique, System.IO.File.ReadAllBytes(System.IO.Path.Combine(device, "data", "UNIQUE.BIN")));
+            }
+            finally
+            {
+                SetServiceUrl(old);
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void MakeSignature_WithoutService_GivesWebServiceException()
         {
             string old = SetServiceUrl("http://127.0.0.1:" + FreePort() + "/pwg3service.asmx");
