@@ -41,6 +41,30 @@ public class DeviceTests
     }
 
     [Fact]
+    public void UpgradeDevice_FromUpdateFmw_InstallsTheManagerAndFiles_ShowingTheirNames()
+    {
+        string fmw = Path.Combine(folder, "..", Path.GetRandomFileName());
+        Directory.CreateDirectory(fmw);
+        byte[] manager = new byte[0x10 + 8];
+        manager[7] = 8;
+        for (int i = 0x10; i < manager.Length; i++)
+            manager[i] = (byte)i;
+        File.WriteAllBytes(Path.Combine(fmw, "manager.mng"), manager);
+        File.WriteAllBytes(Path.Combine(fmw, "NEW001.prt"), new byte[] { 1, 2, 3 });
+
+        // as MainForm: the text messages reach the shown progress form
+        StaticGlobals.progressForm.Show();
+        pwg.SetMessageHandle(StaticGlobals.progressForm.Handle);
+        Assert.Equal(1, pwg.Connect());
+        Assert.Equal(0, pwg.UpgradeDevice(0, fmw));
+        StaticGlobals.progressForm.Hide();
+
+        Assert.Equal(manager.Skip(0x10), File.ReadAllBytes(Path.Combine(folder, "data", "FIRMWARE.BIN")));
+        Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(folder, "Protocol", "NEW001.prt")));
+        Assert.Equal("NEW001.prt", StaticGlobals.progressForm.Controls.Find("labelMessage", true)[0].Text);
+    }
+
+    [Fact]
     public void StartApplication_FromBoot_SwitchesTheSession()
     {
         pwg.Connect();

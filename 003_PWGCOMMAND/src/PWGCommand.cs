@@ -307,9 +307,8 @@ namespace PWGCOMMAND
 
         private void TextMessage(PROGRESS_MESSAGE Code, string Text)
         {
-            // The message carries the address of an unmanaged copy of Text, passed in place of a
-            // number.
-            ProgressMessage(Code, (int)Marshal.StringToHGlobalAuto(Text));
+            // The message carries the address of an unmanaged copy of Text, passed whole as lParam.
+            Common.SendMessage(m_MessageHandle, (uint)0x008001, (IntPtr)(int)Code, Marshal.StringToHGlobalAuto(Text));
         }
 
         /// <summary>
