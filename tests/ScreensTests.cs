@@ -55,6 +55,30 @@ public class ScreensTests
         }
     }
 
+    [Fact]
+    public void NodesWithoutAScreen_OpenTheWorkInProgressScreen()
+    {
+        Environment.SetEnvironmentVariable("PWG_DEVICE", Path.Combine(Path.GetTempPath(), "no-device-" + Guid.NewGuid().ToString("N")));
+        MainForm form = new MainForm();
+        StaticGlobals.WorkingDir = Path.Combine(Path.GetDirectoryName(typeof(ScreensTests).Assembly.Location), "ProgramData");
+        StaticGlobals.UpdateDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        try
+        {
+            form.Show();
+            Application.DoEvents();
+            form.EnableTreeMenu(2);
+            CommonComponents.TreeMenu tree = form.Controls.OfType<CommonComponents.TreeMenu>().Single();
+            tree.SelectedNode = tree.Nodes.Find("Vehicles", true).Single();
+            Application.DoEvents();
+            Assert.IsType<WIPForm.WIPForm>(form.MdiChildren.Single(f => f.Visible));
+        }
+        finally
+        {
+            form.Close();
+            form.Dispose();
+        }
+    }
+
     /// <summary>
     /// Clicks a drop-down button of the ribbon where it is drawn, then the given item of the menu it opens.
     /// </summary>
