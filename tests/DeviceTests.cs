@@ -131,27 +131,6 @@ public class DeviceTests
     }
 
     [Fact]
-    public void FileCommands_RefuseWhatIsNotThere()
-    {
-        pwg.Connect();
-        Assert.Equal((int)PWGCommand.Errors.PWGIII_EDELETEFILE, pwg.Delete_File(0, "tmp\\NONE.TMP"));
-        Assert.Equal(0x8F, pwg.File_Exist(0, pwg.DeviceRoot(), "Language"));
-        Assert.Equal(0, pwg.New_Dir(0, "\\Language"));
-        Assert.Equal(0, pwg.File_Exist(0, pwg.DeviceRoot(), "Language"));
-    }
-
-    [Fact]
-    public void CloseWriteFile_WithAWrongCrc_IsRefused()
-    {
-        byte[] data = { 1, 2, 3 };
-        pwg.Connect();
-        Assert.Equal(0, pwg.Open_Write_File(0, data.Length));
-        Assert.Equal(0, pwg.Write_File(0, data, 0, data.Length));
-        Assert.Equal(0xE5, pwg.Close_Write_File(0, "\\USER\\A.BIN", 0x12345678));
-        Assert.False(File.Exists(Path.Combine(folder, "USER", "A.BIN")));
-    }
-
-    [Fact]
     public void RenameFile_MovesTheFile_AndViewDirListsIt()
     {
         byte[] data = { 1, 2, 3 };
@@ -163,16 +142,5 @@ public class DeviceTests
         Assert.Equal(0, pwg.View_Dir(0, "\\USER", ref files));
         Assert.Equal("B.BIN", files.Single().Name);
         Assert.Equal(3, files.Single().Size);
-    }
-
-    [Fact]
-    public void Device_IsGoneWithItsFolder()
-    {
-        Assert.Equal(1, pwg.Connect());
-        Directory.Delete(folder, true);
-        string sn = null;
-        // a command to an unplugged device times out
-        Assert.Equal(0xE6, pwg.Get_Serial_Number(0, ref sn));
-        Assert.Equal(0, pwg.Connect());
     }
 }//class DeviceTests

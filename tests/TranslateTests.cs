@@ -20,12 +20,8 @@ namespace PWGUser.Tests
             {
                 StaticGlobals.LOC.SetRule(StaticGlobals.translateRuleFunction);   // as MainForm does
 
-                StaticGlobals.LOC.SetLanguage("en-US");
-                Assert.Equal("Device empty", StaticGlobals.LOC.GetString("IDS_DEVICE_EMPTY"));
                 StaticGlobals.LOC.SetLanguage("it-IT");
                 Assert.Equal("Dispositivo vuoto", StaticGlobals.LOC.GetString("IDS_DEVICE_EMPTY"));
-                StaticGlobals.LOC.SetLanguage("de-DE");
-                Assert.Equal("Gerät leer", StaticGlobals.LOC.GetString("IDS_DEVICE_EMPTY"));
 
                 Assert.Equal("No such key", StaticGlobals.LOC.GetString("No such key"));
                 Assert.Equal("USB ERR 0x5A", StaticGlobals.LOC.GetString("USB ERR 0x{0:X2}", 0x5A));

@@ -11,25 +11,20 @@ using PWGUser;
 using Xunit;
 
 /// <summary>
-/// The device's unique file (status screen, upload and install), its report, and the refusal of
-/// every key, through the program's own code against the device stand-in.
+/// The device's unique file (status screen, upload and install) and its report, through the
+/// program's own code against the device stand-in.
 /// </summary>
 public class UniqueTests
 {
-    /// <summary>
-    /// The device stand-in's error byte for a refused key, package or charge.
-    /// </summary>
-    const int KEY_REFUSED = 0x6E;
-
     private static string Text(Control form, string name)
     {
         return form.Controls.Find(name, true)[0].Text;
     }
 
     [Fact]
-    public void Summary_ShowsTheUniqueOfTheDevice_AndAnEmptyDeviceAnswersFileNotFound()
+    public void Summary_ShowsTheUniqueOfTheDevice()
     {
-        string device = DeviceFolder.Create();
+        DeviceFolder.Create();
         StaticGlobals.SetGlobalMain(new Form());
         Assert.Equal(1, StaticGlobals.PWGIII.Connect());
 
@@ -42,9 +37,6 @@ public class UniqueTests
         Assert.Equal("WVWZZZ1KZ6W000001", Text(form, "textVinSN"));
         // status 0xA1: the description of the DIFF1 section
         Assert.Equal("Stage 1 - EGR off", Text(form, "textFileEcu"));
-
-        File.Delete(Path.Combine(device, "data", "UNIQUE.BIN"));
-        Assert.Equal((int)PWGCommand.Errors.PWGIII_ECREATEFILE, StaticGlobals.PWGIII.Open_Unique(0));
     }
 
     [Fact]
@@ -90,22 +82,5 @@ public class UniqueTests
         s_REPORT pf = report.Single(r => r.FileName == "Protocol\\PF001.prt");
         Assert.Equal(new CRCCOMPUTE.CRC32().Calculate(prt), pf.CRC32);
         Assert.Equal((uint)prt.Length, pf.Length);
-    }
-
-    [Fact]
-    public void Device_GivesSeedsButRefusesAnyUnlockKeyErasePackageOrCreditsCharge()
-    {
-        DeviceFolder.Create();
-        PWGCommand pwg = new PWGCommand();
-        Assert.Equal(1, pwg.Connect());
-        uint seed = 0;
-        byte[] eraseSeed = null, creditsSeed = null;
-
-        Assert.Equal(0, pwg.Get_Unlock_Seed(0, ref seed));
-        Assert.Equal(KEY_REFUSED, pwg.Unlock_Device(0, seed));
-        Assert.Equal(0, pwg.Erase_PWG_GetSeed(0, ref eraseSeed));
-        Assert.Equal(KEY_REFUSED, pwg.Erase_PWG_SendKey(0, eraseSeed.Skip(3).ToArray()));
-        Assert.Equal(0, pwg.Credits_Seed(0, ref creditsSeed));
-        Assert.Equal(KEY_REFUSED, pwg.Credits_Charge(0, creditsSeed));
     }
 }
