@@ -71,6 +71,37 @@ public class CommonTests
     }
 
     [Fact]
+    public void UniqueBuffers_ReadAndWriteBigEndian_AndLeaveTheCallersBuffer()
+    {
+        PWGSTRUCTURE U = new PWGSTRUCTURE();
+
+        // a word description swaps the bytes of every word, the last one too
+        s_DESC desc = new s_DESC();
+        U.BufferToDesc(new byte[] { 2, 6, (byte)'B', (byte)'A', (byte)'D', (byte)'C', (byte)'F', (byte)'E' }, 0, ref desc);
+        Assert.Equal("ABCDEF", desc.Description);
+
+        // the index version is big-endian, as the section count beside it
+        byte[] index = new byte[16];
+        index[14] = 0x02;
+        U.BufferToINDEX(index, 0, ref U.INDEX);
+        Assert.Equal(0x0200, U.INDEX.Header.Version);
+
+        // the SWPC counter is written as it is read
+        s_SWPC swpc = new s_SWPC();
+        swpc.Data.Counter = 0x1234;
+        U.BufferToSWPC(U.SWPCToBuffer(swpc), 0, 128, ref U.SWPC);
+        Assert.Equal(0x1234, U.SWPC.Data.Counter);
+
+        // PrtFlags keep the order DATAToBuffer writes back, and the parsed buffer is left as it was
+        byte[] data = new byte[1024];
+        data[72] = 1; data[73] = 2; data[74] = 3; data[75] = 4;
+        U.BufferToDATA(data, 0, ref U.DATA);
+        U.BufferToDATA(data, 0, ref U.DATA);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, U.DATA.CarData.PrtFlags);
+        Assert.Equal(new byte[] { 1, 2, 3, 4 }, data.Skip(72).Take(4));
+    }
+
+    [Fact]
     public void DeleteDirectory_EmptiesTheFolderOrRemovesIt()
     {
         string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

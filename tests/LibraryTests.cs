@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using PWGDATALOGGING;
 using PWGGlobals;
 using PWGTEMPLATE;
@@ -50,6 +51,36 @@ public class LibraryTests
         Assert.Equal(5f, table.Rows[0][1]);
         Assert.Equal(100f, table.Rows[1][1]);
         Assert.Equal(2.5m, table.Rows[1][0]);
+    }
+
+    [Fact]
+    public void DataLogging_ReadsMultiByteSignalsInTheirByteOrder_AndLeavesOutAWrongRecord()
+    {
+        // a 2-byte signal high byte first and a 3-byte one low byte first: physic = v, up to 1e6
+        byte[] file = new byte[16 + 2 * 64 + 2 * 11];
+        file[0] = 2; file[2] = 2;
+        for (int i = 0; i < 2; i++)
+        {
+            int at = 16 + i * 64;
+            file[at] = (byte)(2 * i); file[at + 1] = (byte)(2 + i); file[at + 2] = (byte)i;
+            Array.Copy(BitConverter.GetBytes(1f), 0, file, at + 4, 4);
+            Array.Copy(BitConverter.GetBytes(1f), 0, file, at + 16, 4);
+            Array.Copy(BitConverter.GetBytes(1e6f), 0, file, at + 24, 4);
+            file[at + 32] = (byte)('A' + i);
+        }
+        // the first record's checksum is wrong; the second: 0x0102 and 0x030201 at 1 s
+        byte[] good = { 0x01, 0x02, 0x01, 0x02, 0x03, 0, 0, 0x03, 0xE8 };
+        good.CopyTo(file, 144);
+        good.CopyTo(file, 155);
+        file[165] = (byte)good.Sum(b => b);
+
+        DataSet values = new DataSet();
+        Assert.True(Task.Run(() => new PWGDataLogging().getFileFromDevices(file, ref values)).Wait(10000));
+
+        DataTable table = values.Tables["Results"];
+        Assert.Equal(1, table.Rows.Count);
+        Assert.Equal((float)0x0102, table.Rows[0]["A"]);
+        Assert.Equal((float)0x030201, table.Rows[0]["B"]);
     }
 
     [Fact]

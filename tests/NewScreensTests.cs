@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using PWGCOMMAND;
 using PWGGlobals;
 using PWGTEMPLATE;
+using PWGUser;
 using Xunit;
 
 /// <summary>
@@ -55,25 +57,9 @@ public class NewScreensTests
         string device = DeviceFolder.Create();
         Assert.Equal(1, StaticGlobals.PWGIII.Connect());
         string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        string src = Path.Combine(work, "src"), tmp = Path.Combine(work, "tmp");
-        Directory.CreateDirectory(src);
+        string tmp = Path.Combine(work, "tmp");
         Directory.CreateDirectory(tmp);
-        StaticGlobals.ProtocolsDir = work;
-
-        // the package: graphics without bitmaps (libgdiplus cannot draw into the 16 bpp RGB565
-        // bitmap Upload_Image makes), the vehicle list and the .TPL
-        using (Ionic.Zip.ZipFile gph = new Ionic.Zip.ZipFile())
-            gph.Save(Path.Combine(src, "GRAPH.GPH"));
-        File.Copy(Path.Combine(ProtocolDir, "AUTO.LST"), Path.Combine(src, "AUTO.LST"));
-        s_TEMPLATE tpl = new s_TEMPLATE("") { VehicleGroup = "CAR", DeviceName = "Reseller", GraphicsFileName = "GRAPH", VehiclesFileName = "AUTO" };
-        tpl.LanguageList.Add(new s_TEMPLATE_LANGUAGE("ENU", true));
-        StaticGlobals.PWGTemplate.SaveToXML(tpl, Path.Combine(src, "T.TPL"));
-        using (Ionic.Zip.ZipFile slt = new Ionic.Zip.ZipFile())
-        {
-            slt.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
-            slt.AddDirectory(src, "");
-            slt.Save(Path.Combine(work, "T.SLT"));
-        }
+        MakeTemplate(work);
 
         // as UpgradeForm: extract, load the .TPL, then the steps in their order
         ZCompression.Zip.ZipFile zip = new ZCompression.Zip.ZipFile(Path.Combine(work, "T.SLT"));
@@ -99,5 +85,80 @@ public class NewScreensTests
         Assert.Equal("Reseller", File.ReadAllText(onDevice.Single(f => Path.GetFileName(f).Equals("Reseller.dat", StringComparison.OrdinalIgnoreCase))));
         Assert.Equal(3, File.ReadAllLines(onDevice.Single(f => Path.GetFileName(f).Equals("AUTOCST.DAT", StringComparison.OrdinalIgnoreCase))).Length);
         Directory.Delete(work, true);
+    }
+
+    [Fact]
+    public void UpgradeForm_UpgradesAfterAFailedRun_AndIsReadyAgainAfterAnException()
+    {
+        string device = DeviceFolder.Create();
+        Assert.Equal(1, StaticGlobals.PWGIII.Connect());
+        StaticGlobals.SetGlobalMain(new Form());
+        string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        StaticGlobals.UpdateDir = work;
+        string slt = MakeTemplate(work);
+        // a second .TPL left in Update\tmp by a failed run
+        Directory.CreateDirectory(Path.Combine(work, "tmp"));
+        File.WriteAllText(Path.Combine(work, "tmp", "OLD.TPL"), "");
+        UpgradeForm form = new UpgradeForm();
+
+        Start(form, slt);
+        // only a successful upgrade deletes the folder
+        Assert.False(Directory.Exists(Path.Combine(work, "tmp")));
+        Assert.Contains(Directory.GetFiles(device, "*", SearchOption.AllDirectories), f => Path.GetFileName(f).Equals("Reseller.dat", StringComparison.OrdinalIgnoreCase));
+
+        // a text file given as a template: after the software log the screen can be used again
+        File.WriteAllText(Path.Combine(work, "TEXT.SLT"), "text");
+        Start(form, Path.Combine(work, "TEXT.SLT"));
+        Assert.False(StaticGlobals.progressForm.Visible);
+        Assert.True(form.Controls.Find("buttonStart", true)[0].Enabled);
+        Assert.True(form.Controls.Find("buttonBrowseTemplate", true)[0].Enabled);
+        Directory.Delete(work, true);
+    }
+
+    /// <summary>
+    /// Upgrades from a template as the Start button does, answering Yes to its question and No to the
+    /// offer to save the software log.
+    /// </summary>
+    private static void Start(UpgradeForm form, string template)
+    {
+        typeof(UpgradeForm).GetField("templateFileName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, template);
+        int answered = 0;
+        using (Timer answer = new Timer() { Interval = 200 })
+        {
+            answer.Tick += (sender, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (box != null)
+                    box.DialogResult = answered++ == 0 ? DialogResult.Yes : DialogResult.No;
+            };
+            answer.Start();
+            typeof(UpgradeForm).GetMethod("buttonStart_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+    }
+
+    /// <summary>
+    /// Makes work\T.SLT, a template package that upgrades the device, and points the protocols folder at work.
+    /// </summary>
+    private static string MakeTemplate(string work)
+    {
+        string src = Path.Combine(work, "src");
+        Directory.CreateDirectory(src);
+        StaticGlobals.ProtocolsDir = work;
+
+        // the package: graphics without bitmaps (libgdiplus cannot draw into the 16 bpp RGB565
+        // bitmap Upload_Image makes), the vehicle list and the .TPL
+        using (Ionic.Zip.ZipFile gph = new Ionic.Zip.ZipFile())
+            gph.Save(Path.Combine(src, "GRAPH.GPH"));
+        File.Copy(Path.Combine(ProtocolDir, "AUTO.LST"), Path.Combine(src, "AUTO.LST"));
+        s_TEMPLATE tpl = new s_TEMPLATE("") { VehicleGroup = "CAR", DeviceName = "Reseller", GraphicsFileName = "GRAPH", VehiclesFileName = "AUTO" };
+        tpl.LanguageList.Add(new s_TEMPLATE_LANGUAGE("ENU", true));
+        StaticGlobals.PWGTemplate.SaveToXML(tpl, Path.Combine(src, "T.TPL"));
+        using (Ionic.Zip.ZipFile slt = new Ionic.Zip.ZipFile())
+        {
+            slt.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
+            slt.AddDirectory(src, "");
+            slt.Save(Path.Combine(work, "T.SLT"));
+        }
+        return Path.Combine(work, "T.SLT");
     }
 }//class NewScreensTests

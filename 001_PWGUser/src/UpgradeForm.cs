@@ -76,11 +76,12 @@ namespace PWGUser
                 // Extract template files
                 PWGGlobals.StaticGlobals.progressForm.SetMessage(PWGGlobals.StaticGlobals.LOC.GetString("IDS_EXTRACTING_DATA"));
 
-                // Only a fully successful upgrade deletes this folder. Files left by an earlier
-                // failed run can still be here and count in the *.TPL search below.
+                // Only a fully successful upgrade deletes this folder; it is emptied here, so files
+                // left by an earlier failed run do not count in the *.TPL search below.
                 string        l_dirExtracted = PWGGlobals.StaticGlobals.UpdateDir + @"\tmp";
                 
                 System.IO.Directory.CreateDirectory(l_dirExtracted);
+                PWGGlobals.StaticGlobals.Common.DeleteDirectory(l_dirExtracted, false);
 
                 bool          l_extracted = true;
                 
@@ -195,6 +196,11 @@ namespace PWGUser
             {
                 // Any exception in the steps above ends here and is written to the software log.
                 PWGGlobals.StaticGlobals.WriteSoftwareLog(ex);            
+                PWGGlobals.StaticGlobals.progressForm.Hide();
+                PWGGlobals.StaticGlobals.DisplayStatus("IDS_READY");
+                buttonBrowseTemplate.Enabled = true;
+                buttonStart.Enabled = true;
+                PWGGlobals.StaticGlobals.ResetTreeMenu();
             }//catch
         }//buttonStart_Click
     }//class UpgradeForm

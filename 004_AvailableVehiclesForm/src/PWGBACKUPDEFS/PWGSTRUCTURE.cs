@@ -128,7 +128,7 @@ namespace PWGBACKUPDEFS
         if (Desc.Type == 2) //word
         {
           if (Desc.Length % 2 == 1) Desc.Length--;
-          for (int i = 0; i < Desc.Length - 2; i += 2)
+          for (int i = 0; i < Desc.Length; i += 2)
             Array.Reverse(Desc_bytes, i, 2);
         }
         if (Desc.Length <= 32 && Array.TrueForAll(Desc_bytes, c => (c & 0x80) == 0))
@@ -147,7 +147,7 @@ namespace PWGBACKUPDEFS
     public void BufferToINDEX(byte[] SrcBuffer, uint Offset,ref s_INDEX INDEX)
     {
       INDEX.Header.NumSections = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 12));
-      INDEX.Header.Version = BitConverter.ToUInt16(SrcBuffer, (int)Offset + 14);
+      INDEX.Header.Version = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 14));
       INDEX.SectionList = new List<s_INDEX_ENTRY>();
       for (int i = 0; i < INDEX.Header.NumSections; i++)
       {
@@ -254,7 +254,6 @@ namespace PWGBACKUPDEFS
       DATA.CarData.OriSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 64));
       DATA.CarData.DatSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 68));
       Array.Copy(SrcBuffer, (Int32)Offset + 72, DATA.CarData.PrtFlags, 0, 4);
-      Array.Reverse(SrcBuffer, (int)Offset + 72, 4);
       DATA.CarData.CksCode = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 76));
       Array.Copy(SrcBuffer, Offset + 80, DATA.CarData.Random, 0, 2);
       Array.Copy(SrcBuffer, Offset + 88, DATA.CarData.DbDiff, 0, 6);
@@ -510,7 +509,7 @@ namespace PWGBACKUPDEFS
     {
       byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 128));
       Buffer[16] = SWPC.Data.Bypass;
-      Array.Copy(BitConverter.GetBytes(SWPC.Data.Counter), 0, Buffer, 0, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(SWPC.Data.Counter)), 0, Buffer, 0, 2);
       return Buffer;
     }
     public int CreateCompressedMod(ref byte[] Buff)

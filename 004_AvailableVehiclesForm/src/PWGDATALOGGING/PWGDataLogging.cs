@@ -116,9 +116,8 @@ namespace PWGDATALOGGING
                 {
 
                     Results.Add(Result);
-
-                    offset3 += r_Index.SIZE;
                 }
+                offset3 += r_Index.SIZE;
             } while (offset3 < dataBuffer.Length);
 
 
@@ -207,8 +206,8 @@ namespace PWGDATALOGGING
                     float fMax = BitConverter.ToSingle(signal.Maximum, 0);
                     if (signal.Lenght > 1)
                     {
-                        byte[] tmp = new byte[signal.Lenght];
-                        Array.Copy(item.Data, (int)signal.StartPosition, tmp, 0, (int)signal.Lenght);
+                        byte[] tmp = new byte[Math.Max(4, (int)signal.Lenght)];
+                        Array.Copy(item.Data, (int)signal.StartPosition, tmp, signal.ByteOrder != 0 ? 0 : tmp.Length - signal.Lenght, (int)signal.Lenght);
 
                         if (signal.ByteOrder != 0)
                             nValue = BitConverter.ToInt32(tmp, 0);
