@@ -80,6 +80,13 @@ public class CommonTests
         U.BufferToDesc(new byte[] { 2, 6, (byte)'B', (byte)'A', (byte)'D', (byte)'C', (byte)'F', (byte)'E' }, 0, ref desc);
         Assert.Equal("ABCDEF", desc.Description);
 
+        // a word, hex or non-ASCII description is written back with the bytes it was read from
+        foreach (byte[] read in new[] { new byte[] { 2, 2, (byte)'B', (byte)'A' }, new byte[] { 1, 2, 0x12, 0xAB }, new byte[] { 0, 2, (byte)'A', 0xE9 } })
+        {
+            U.BufferToDesc(read, 0, ref desc);
+            Assert.Equal(read, U.DescToBuffer(desc).Take(4));
+        }
+
         // the index version is big-endian, as the section count beside it
         byte[] index = new byte[16];
         index[14] = 0x02;

@@ -84,6 +84,54 @@ public class LibraryTests
     }
 
     [Fact]
+    public void Log_DecodesTheRecordsUpToTheEndOfTheEeprom_AndSkipsARecordTooShort()
+    {
+        // the records are a ring from 4096 to the end of the 4 MiB EEPROM, starting at the last
+        // pointer of the table: "OLD" lies in its last 4096 bytes, then "NEW" and a framed record
+        // of length 0 from 4096 on
+        byte[] eeprom = Enumerable.Repeat((byte)0xFF, 0x400000).ToArray();
+        int next = 4096;
+        foreach (string text in new[] { "NEW", "" })
+            next = PutLogRecord(eeprom, next, text);
+        PutLogRecord(eeprom, eeprom.Length - 20, "OLD");
+        new byte[] { 0, 0, 0x10, 0x80 }.CopyTo(eeprom, 4092);
+
+        // version 1, then the EEPROM section alone: its size and a CRC-16 that Decode does not check
+        List<byte> section = new List<byte> { 0x40, 0, 0, 0, 0, 0, 0, 0 };
+        section.AddRange(Ionic.Zlib.ZlibStream.CompressBuffer(eeprom));
+        byte[] log = new byte[32 + section.Count];
+        log[0] = 1; log[1] = (byte)(section.Count >> 16); log[2] = (byte)(section.Count >> 8); log[3] = (byte)section.Count; log[5] = 1;
+        section.CopyTo(log, 32);
+        for (int i = 1; i < log.Length; i++)
+            log[i] ^= 0x3C;
+
+        PWGPUBLICLOG.PWGLog decoder = new PWGPUBLICLOG.PWGLog();
+        decoder.Decode(log, false);
+        List<List<PWGPUBLICLOG.s_EEPROM_LINE>> sessions = null;
+        decoder.DecodeSessions(ref sessions);
+        Assert.Equal(new[] { "OLD", "NEW" }, sessions.SelectMany(l => l).Select(l => l.Text.Substring(l.Text.Length - 3)));
+    }
+
+    /// <summary>
+    /// Writes a valid one-line record (55 AA, length, flag, time, text, checksum, 55 BB) at pos;
+    /// an empty text gives a record of length 0. Returns the position after it.
+    /// </summary>
+    private static int PutLogRecord(byte[] eeprom, int pos, string text)
+    {
+        int length = text.Length == 0 ? 0 : text.Length + 6;
+        eeprom[pos] = 0x55; eeprom[pos + 1] = 0xAA; eeprom[pos + 2] = (byte)length;
+        if (length > 0)
+        {
+            eeprom[pos + 3] = 0xC0;
+            new byte[] { 0, 0, 0x03, 0xE8 }.CopyTo(eeprom, pos + 4);
+            System.Text.Encoding.ASCII.GetBytes(text).CopyTo(eeprom, pos + 8);
+        }
+        eeprom[pos + length + 2] = (byte)eeprom.Skip(pos + 2).Take(length).Sum(b => b);
+        eeprom[pos + length + 3] = 0x55; eeprom[pos + length + 4] = 0xBB;
+        return pos + length + 5;
+    }
+
+    [Fact]
     public void VehicleList_SavedAsLstAndDat_KeepsItsRowsAndGroup()
     {
         s_VEHICLE_FILE list = new s_VEHICLE_FILE("");
@@ -96,6 +144,15 @@ public class LibraryTests
         StaticGlobals.VehicleList.LoadFromFile(lst, ref again);
         Assert.Equal("CAR", again.Group);
         Assert.Equal(list.Vehicles.Select(v => v.Brand + v.ECUVersion), again.Vehicles.Select(v => v.Brand + v.ECUVersion));
+
+        // a group that starts with a letter of "GROUP" and holds "VER", and such a remark, come back
+        again.Group = "ROVER";
+        again.Remarks.Add("#1 COVERS ALL");
+        StaticGlobals.VehicleList.SaveToFile(again, lst);
+        s_VEHICLE_FILE third = new s_VEHICLE_FILE("");
+        StaticGlobals.VehicleList.LoadFromFile(lst, ref third);
+        Assert.Equal("ROVER", third.Group);
+        Assert.Equal(new[] { "#1 COVERS ALL" }, third.Remarks);
         string[] rows = File.ReadAllLines(dat);
         Assert.Equal(list.Vehicles.Count, rows.Length);
         Assert.Equal(13, rows[0].Split(';').Length);

@@ -44,28 +44,33 @@ namespace PWGUser
 
             buttonStart.Enabled = false;
 
-            Cursor.Current = Cursors.WaitCursor;
-            PWGGlobals.StaticGlobals.DisplayStatus("IDS_READING");
-            // Runs on the UI thread, hence the wait cursor. The buffer is only written to a file
-            // when the call returns 0.
-            l_ret = PWGGlobals.StaticGlobals.PWGIII.Download_Unique(0, ref l_arrResult);
-            PWGGlobals.StaticGlobals.DisplayStatus("");
-            Cursor.Current = Cursors.Default;
-
-            if (l_ret != 0)
+            try
             {
-                PWGGlobals.StaticGlobals.LOC.ErrorMessage(PWGGlobals.StaticGlobals.PWGIII.ErrorText(l_ret));
-            }//if
-            else
+                Cursor.Current = Cursors.WaitCursor;
+                PWGGlobals.StaticGlobals.DisplayStatus("IDS_READING");
+                // Runs on the UI thread, hence the wait cursor. The buffer is only written to a file
+                // when the call returns 0.
+                l_ret = PWGGlobals.StaticGlobals.PWGIII.Download_Unique(0, ref l_arrResult);
+                PWGGlobals.StaticGlobals.DisplayStatus("");
+                Cursor.Current = Cursors.Default;
+
+                if (l_ret != 0)
+                {
+                    PWGGlobals.StaticGlobals.LOC.ErrorMessage(PWGGlobals.StaticGlobals.PWGIII.ErrorText(l_ret));
+                }//if
+                else
+                {
+                    // If the dialog is cancelled, the data read from the device is dropped.
+                    if (saveFileDialog.ShowDialog().Equals(DialogResult.OK))
+                        System.IO.File.WriteAllBytes(saveFileDialog.FileName, l_arrResult);
+                }//if
+            }//try
+            finally
             {
-                // If the dialog is cancelled, the data read from the device is dropped.
-                if (saveFileDialog.ShowDialog().Equals(DialogResult.OK))
-                    System.IO.File.WriteAllBytes(saveFileDialog.FileName, l_arrResult);
-            }//if
+                buttonStart.Enabled = true;
 
-            buttonStart.Enabled = true;
-
-            PWGGlobals.StaticGlobals.ResetTreeMenu();
+                PWGGlobals.StaticGlobals.ResetTreeMenu();
+            }//finally
         }//buttonStart_Click
 
         // -------------------------------------------------------------------------------------------

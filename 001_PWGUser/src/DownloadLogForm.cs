@@ -47,31 +47,36 @@ namespace PWGUser
 
             buttonStart.Enabled = false;
 
-            Cursor.Current = Cursors.WaitCursor;
-            PWGGlobals.StaticGlobals.DisplayStatus("IDS_PLEASE_WAIT");
-            // Blocks the UI thread until the whole log is read. The result is written to a file
-            // only if the call returns 0.
-            l_ret = PWGGlobals.StaticGlobals.PWGIII.Download_Log(0, ref l_arrResult);
-            Cursor.Current = Cursors.Default;
-
-            if (l_ret != 0)
+            try
             {
-                PWGGlobals.StaticGlobals.LOC.ErrorMessage(PWGGlobals.StaticGlobals.PWGIII.ErrorText(l_ret));
-            }//if
-            else
+                Cursor.Current = Cursors.WaitCursor;
+                PWGGlobals.StaticGlobals.DisplayStatus("IDS_PLEASE_WAIT");
+                // Blocks the UI thread until the whole log is read. The result is written to a file
+                // only if the call returns 0.
+                l_ret = PWGGlobals.StaticGlobals.PWGIII.Download_Log(0, ref l_arrResult);
+                Cursor.Current = Cursors.Default;
+
+                if (l_ret != 0)
+                {
+                    PWGGlobals.StaticGlobals.LOC.ErrorMessage(PWGGlobals.StaticGlobals.PWGIII.ErrorText(l_ret));
+                }//if
+                else
+                {
+                    // On cancel, the downloaded log is discarded.
+                    if (saveFileDialog.ShowDialog().Equals(DialogResult.OK))
+                        System.IO.File.WriteAllBytes(saveFileDialog.FileName, l_arrResult);
+                }//if
+            }//try
+            finally
             {
-                // On cancel, the downloaded log is discarded.
-                if (saveFileDialog.ShowDialog().Equals(DialogResult.OK))
-                    System.IO.File.WriteAllBytes(saveFileDialog.FileName, l_arrResult);
-            }//if
+                // Set only after the save dialog closes, so the wait status stays up while the user
+                // picks a file.
+                PWGGlobals.StaticGlobals.DisplayStatus("IDS_READY");
 
-            // Set only after the save dialog closes, so the wait status stays up while the user
-            // picks a file.
-            PWGGlobals.StaticGlobals.DisplayStatus("IDS_READY");
+                buttonStart.Enabled = true;
 
-            buttonStart.Enabled = true;
-
-            PWGGlobals.StaticGlobals.ResetTreeMenu();
+                PWGGlobals.StaticGlobals.ResetTreeMenu();
+            }//finally
         }//buttonStart_Click
 
         // -------------------------------------------------------------------------------------------

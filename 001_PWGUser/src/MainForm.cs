@@ -324,6 +324,8 @@ namespace PWGUser
 
             // PWG with device initialized in USER mode, now set time and date:
             outcome = StaticGlobals.PWGIII.Set_TimeDate(0);
+            if (outcome != 0)
+                goto exitError;
 
             // set diagnostic log size
             outcome = StaticGlobals.PWGIII.WriteToLog(0);
@@ -672,12 +674,13 @@ namespace PWGUser
                                     Thread.Sleep(2000);
                                     outcome = StaticGlobals.UnlockDevice(0, ref outMessage1);
                                     if (outcome != 230)
-                                        goto exitUpdateFailure;
+                                        break;
                                 }
                             }
-                            StaticGlobals.progressForm.SetMessage(outMessage1);
+                            if (outcome != 0)
+                                StaticGlobals.progressForm.SetMessage(outMessage1);
                         }
-                        else
+                        if (outcome == 0)
                         {
                             // create local vehicle list database
                             outcome = StaticGlobals.CreateCustomVehicleList();

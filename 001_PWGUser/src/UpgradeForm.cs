@@ -50,6 +50,8 @@ namespace PWGUser
         private void buttonStart_Click(object sender, EventArgs e)
         {
             int    l_ret           = 0;
+            // Declared here so the catch below can close the package too.
+            ZCompression.Zip.ZipFile l_zipTemplateFile = null;
 
             try 
             {
@@ -70,7 +72,7 @@ namespace PWGUser
 
                 MemoryStream    l_entryStream;
 
-                ZCompression.Zip.ZipFile l_zipTemplateFile = new ZCompression.Zip.ZipFile(templateFileName);
+                l_zipTemplateFile = new ZCompression.Zip.ZipFile(templateFileName);
                 l_zipTemplateFile.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
 
                 // Extract template files
@@ -194,7 +196,10 @@ namespace PWGUser
             }//try
             catch (Exception ex)
             {
-                // Any exception in the steps above ends here and is written to the software log.
+                // Any exception in the steps above ends here: the package is closed and the exception
+                // written to the software log.
+                if (l_zipTemplateFile != null)
+                    l_zipTemplateFile.Dispose();
                 PWGGlobals.StaticGlobals.WriteSoftwareLog(ex);            
                 PWGGlobals.StaticGlobals.progressForm.Hide();
                 PWGGlobals.StaticGlobals.DisplayStatus("IDS_READY");

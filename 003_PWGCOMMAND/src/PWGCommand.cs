@@ -212,12 +212,11 @@ namespace PWGCOMMAND
             connectedDevices = 0;
 
             // Enumeration runs on a worker thread while this thread pumps messages, so the UI
-            // stays live. RetCode is captured by the lambda and read after the thread leaves
-            // Running.
+            // stays live. RetCode is captured by the lambda and read after the thread has ended.
             _exe = new Thread(() => USB_CONNECT(ref RetCode));
             _exe.Start();
 
-            while (_exe.ThreadState.Equals(ThreadState.Running))
+            while (_exe.IsAlive)
             {
                 Thread.Sleep(1);
                 System.Windows.Forms.Application.DoEvents();
@@ -232,8 +231,10 @@ namespace PWGCOMMAND
         {
             lock (LockHID)
             {
-                // Replaces the whole device list. Indices used by every other method refer to this
-                // order.
+                // Replaces the whole device list, closing the devices opened before. Indices used by
+                // every other method refer to this order.
+                if (deviceList != null)
+                    deviceList.ForEach(d => d.CloseDevice());
                 deviceList = HidDevices.Enumerate(__VID__, __PID__).ToList();
 
                 foreach (HidDevice d in deviceList)
@@ -867,6 +868,8 @@ namespace PWGCOMMAND
             newBmp.Save(M, ImageFormat.Bmp);
 
             RetCode = UploadFile(DeviceIndex, "IMG\\" + FileName, M.ToArray(), (int)M.Length);
+            newBmp.Dispose();
+            M.Dispose();
             return RetCode;
         }
 
@@ -880,8 +883,8 @@ namespace PWGCOMMAND
         {
             int RetCode;
 
-            Bitmap LoadedBitmap = new Bitmap(FileName);
-            RetCode = Upload_Image(DeviceIndex, LoadedBitmap, Path.GetFileName(FileName));
+            using (Bitmap LoadedBitmap = new Bitmap(FileName))
+                RetCode = Upload_Image(DeviceIndex, LoadedBitmap, Path.GetFileName(FileName));
             return RetCode;
         }
 
@@ -896,8 +899,8 @@ namespace PWGCOMMAND
         {
             int RetCode;
 
-            Bitmap LoadedBitmap = new Bitmap(StreamName);
-            RetCode = Upload_Image(DeviceIndex, LoadedBitmap, Path.GetFileName(FileName));
+            using (Bitmap LoadedBitmap = new Bitmap(StreamName))
+                RetCode = Upload_Image(DeviceIndex, LoadedBitmap, Path.GetFileName(FileName));
             return RetCode;
         }
 
@@ -1065,9 +1068,8 @@ namespace PWGCOMMAND
             }
 
             ulong crc = (ulong)new CRC32().Calculate(Data);
-            // Instead of a close, the CRC is sent to read the database record. That request always
-            // addresses device 0, whatever DeviceIndex is.
-            RetCode = Get_DBRecord_fromFile(0, ref Rule, crc);
+            // Instead of a close, the CRC is sent to read the database record.
+            RetCode = Get_DBRecord_fromFile(DeviceIndex, ref Rule, crc);
             if (RetCode != 0)
                 return RetCode;
 
@@ -1423,8 +1425,7 @@ namespace PWGCOMMAND
             if (RetCode != 0)
                 return RetCode;
 
-            // The log is always read from device 0, whatever DeviceIndex is.
-            RetCode = DownloadFile(0, (__PWGIIITEMPDIR__ + "\\log.bin"), ref Data);
+            RetCode = DownloadFile(DeviceIndex, (__PWGIIITEMPDIR__ + "\\log.bin"), ref Data);
             if (RetCode != 0)
                 return RetCode;
 
@@ -3495,14 +3496,10 @@ namespace PWGCOMMAND
 
         private void USB_COMMAND(int DeviceIndex, byte Phase, byte[] Command, int Length, ref byte[] Answer, ref int RetCode, int timeout)
         {
-            // An out-of-range index returns without setting Answer or RetCode. RetCode then stays
-            // 0, which USB_cmd reports as success.
-            if (DeviceIndex > deviceList.Count - 1)
-                return;
-
-            // A disconnected device is reported as a device-style negative reply carrying
-            // ERR_TIMEOUT, so callers see it as return value 0xE6.
-            if (!deviceList[DeviceIndex].IsConnected)
+            // A missing (no Connect yet, or index out of range) or disconnected device is reported
+            // as a device-style negative reply carrying ERR_TIMEOUT, so callers see it as return
+            // value 0xE6.
+            if (deviceList == null || DeviceIndex > deviceList.Count - 1 || !deviceList[DeviceIndex].IsConnected)
             {
                 Answer = new byte[1];
                 Answer[0] = ERR_TIMEOUT;

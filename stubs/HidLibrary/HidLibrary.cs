@@ -58,6 +58,13 @@ namespace HidLibrary
         }
 
         /// <summary>
+        /// Closes the link; the stand-in needs nothing for it.
+        /// </summary>
+        public void CloseDevice()
+        {
+        }
+
+        /// <summary>
         /// True while the device folder exists.
         /// </summary>
         public bool IsConnected

@@ -116,9 +116,11 @@ namespace PWGBACKUPDEFS
       Desc.Type = SrcBuffer[Offset];
       Desc.Length = SrcBuffer[Offset + 1];
       Desc.Description = "";
+      Desc.Raw = null;
       if (Desc.Length == 0) return;
       byte[] Desc_bytes = new byte[Desc.Length];
       Array.Copy(SrcBuffer, Offset + 2, Desc_bytes, 0, Desc.Length);
+      Desc.Raw = (byte[])Desc_bytes.Clone();
       if (Desc.Type == 1) //hex
       {
         Desc.Description = BitConverter.ToString(Desc_bytes).Replace("-", "");
@@ -143,6 +145,7 @@ namespace PWGBACKUPDEFS
       Desc.Type = 0;//Ascii
       Desc.Length = (byte)SrcString.Length;
       Desc.Description = SrcString;
+      Desc.Raw = null;
     }
     public void BufferToINDEX(byte[] SrcBuffer, uint Offset,ref s_INDEX INDEX)
     {
@@ -451,7 +454,7 @@ namespace PWGBACKUPDEFS
       Buffer[0] = Desc.Type;
       Buffer[1] = Desc.Length;
       byte[] _buff;
-      _buff = System.Text.Encoding.ASCII.GetBytes(Desc.Description);
+      _buff = Desc.Raw ?? System.Text.Encoding.ASCII.GetBytes(Desc.Description);
       Array.Copy(_buff, 0, Buffer, 2, _buff.Length);
       return Buffer;
     }

@@ -47,6 +47,8 @@ namespace PWGDATALOGGING
             {
                 Shift = 3;
             }
+            else
+                Shift = 0;
             Header.Signal = Src[2];
 
         }

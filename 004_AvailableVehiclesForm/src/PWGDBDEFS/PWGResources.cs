@@ -341,6 +341,11 @@ namespace PWGBACKUPDEFS
         public byte Type;
         public byte Length;
         public string Description;
+        /// <summary>
+        /// The bytes read by BufferToDesc, written back as they were: a hex, word or placeholder
+        /// Description does not give them back. Null for a description made from a string.
+        /// </summary>
+        public byte[] Raw;
     }
     public enum DESC_TYPE : int
     {

@@ -1210,6 +1210,7 @@ namespace PWGGlobals
                     Image Picture1 = new Bitmap(MS);
                     using(Graphics GDIPlus = Graphics.FromImage(Picture))
 					    GDIPlus.DrawImage(Picture1, new Rectangle(0, 0, Picture1.Width, Picture1.Height), 0, 0, Picture1.Width, Picture1.Height, GraphicsUnit.Pixel, attributes);
+                    Picture1.Dispose();
                     break;
                 }
             }
@@ -1222,11 +1223,14 @@ namespace PWGGlobals
                     Image Picture1 = new Bitmap(MS);
                     using(Graphics GDIPlus = Graphics.FromImage(Picture))
 					    GDIPlus.DrawImage(Picture1, new Rectangle(20, 10, Picture1.Width, Picture1.Height), 0, 0, Picture1.Width, Picture1.Height, GraphicsUnit.Pixel, attributes);
+                    Picture1.Dispose();
                     break;
                 }
             }
             Image.GetThumbnailImageAbort myCallback = new Image.GetThumbnailImageAbort(ThumbnailCallback);
             previewImage = Picture.GetThumbnailImage(100, 75, myCallback, IntPtr.Zero);
+            Picture.Dispose();
+            attributes.Dispose();
             ZIP.Dispose();
         }
         /// <summary>

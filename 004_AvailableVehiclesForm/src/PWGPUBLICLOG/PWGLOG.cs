@@ -228,8 +228,10 @@ namespace PWGPUBLICLOG
             int TotalRecordSize = 4190208;
 
             byte[] orderedRecord = new byte[TotalRecordSize];
-            Array.Copy(EEprom, uLastFrameOff, orderedRecord, 0, (TotalRecordSize - uLastFrameOff));
-            Array.Copy(EEprom, 4096, orderedRecord, TotalRecordSize - uLastFrameOff, uLastFrameOff - 4096);
+            // The records fill the section from 4096 to its end (4096 + TotalRecordSize); those from
+            // uLastFrameOff on come first, then those from 4096 up to it.
+            Array.Copy(EEprom, uLastFrameOff, orderedRecord, 0, (TotalRecordSize + 4096 - uLastFrameOff));
+            Array.Copy(EEprom, 4096, orderedRecord, TotalRecordSize + 4096 - uLastFrameOff, uLastFrameOff - 4096);
 
             // Setup the rough byte sequence to search for the records
             byte[] rawSeq = new byte[] {0x55, 0xAA };
@@ -249,14 +251,15 @@ namespace PWGPUBLICLOG
                 if (orderedRecord[NextRecord] == (byte)0x55 && orderedRecord[NextRecord + 1]==(byte)0xBB)
                 {
                     // Correct
-                    if (ValidateChecksum(orderedRecord, FoundAt + 2, NextRecord - 1)) 
+                    // A record holds at least its flag, time and checksum: a shorter length is bad.
+                    if (RecordLeng >= 6 && ValidateChecksum(orderedRecord, FoundAt + 2, NextRecord - 1)) 
                     {
                         // Starts Valid record...               
                         AddRecord(orderedRecord, FoundAt);
                     }
                     else if(addBadRecords)
                     {
-                        AddBadRecord((int)uLastFrameOff+FoundAt);
+                        AddBadRecord((int)(uLastFrameOff - 4096 + FoundAt) % TotalRecordSize + 4096);
                     }
 
                     // Restart searching after this record
@@ -267,7 +270,7 @@ namespace PWGPUBLICLOG
                 {
                     // This was a false mark... we will move forward
                     if (addBadRecords)
-                        AddBadRecord((int)uLastFrameOff+FoundAt);
+                        AddBadRecord((int)(uLastFrameOff - 4096 + FoundAt) % TotalRecordSize + 4096);
                     StartOffset = FoundAt + 2;
                 }
 
@@ -352,7 +355,8 @@ namespace PWGPUBLICLOG
                     break;
             }
 
-            if (cnt == (End - Sequence.Length))
+            // Also when Start is already past the last place the sequence fits.
+            if (cnt >= (End - Sequence.Length))
                 return -1;
             else
                 return cnt;

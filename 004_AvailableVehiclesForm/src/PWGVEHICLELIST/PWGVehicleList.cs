@@ -52,27 +52,27 @@ namespace PWGVEHICLELIST
             // Only lines starting with "##" are remarks; the marker is then stripped from each
             // one.
             var Remarks = new List<string>(content.Where(x => x.StartsWith(remarkMarker)));
-            // TrimStart takes a set of characters, not a prefix, so every leading '#' is removed,
-            // however many there are.
-            Remarks = Remarks.Where(x => x.StartsWith(remarkMarker)).Select(y => y.TrimStart(remarkMarker.ToCharArray())).ToList<string>();
-            // The first remark containing "VER" sets the version, and every remark containing it
-            // is dropped. Any remark text that merely includes "VER" is lost too.
-            if (Remarks.Any(x => x.Contains(versionMarker)))
+            // Only the two characters of the marker are removed; a '#' that follows belongs to the
+            // remark.
+            Remarks = Remarks.Where(x => x.StartsWith(remarkMarker)).Select(y => y.Substring(remarkMarker.Length)).ToList<string>();
+            // The first remark starting with "VER" sets the version, and every remark starting
+            // with it is dropped.
+            if (Remarks.Any(x => x.StartsWith(versionMarker)))
             {
-                // TrimStart removes any leading 'V', 'E' or 'R' characters, so "VER1.2" becomes
-                // "1.2". The Version constructor throws if the rest does not parse.
-                vehicleFile.fileVersion = new Version(Remarks.Find(x => x.Contains(versionMarker)).TrimStart(versionMarker.ToCharArray()));
-                Remarks.RemoveAll(x => x.Contains(versionMarker));
+                // "VER1.2" becomes "1.2". The Version constructor throws if the rest does not
+                // parse.
+                vehicleFile.fileVersion = new Version(Remarks.Find(x => x.StartsWith(versionMarker)).Substring(versionMarker.Length));
+                Remarks.RemoveAll(x => x.StartsWith(versionMarker));
             }
             else
                 vehicleFile.fileVersion = new Version(1, 0);
 
             // Group works the same way as version: the first match wins and all matches are
             // removed. If no group line is found, the group passed in is kept.
-            if (Remarks.Any(x => x.Contains(groupMarker)))
+            if (Remarks.Any(x => x.StartsWith(groupMarker)))
             {
-                vehicleFile.Group = Remarks.Find(x => x.Contains(groupMarker)).TrimStart(groupMarker.ToCharArray());
-                Remarks.RemoveAll(x => x.Contains(groupMarker));
+                vehicleFile.Group = Remarks.Find(x => x.StartsWith(groupMarker)).Substring(groupMarker.Length);
+                Remarks.RemoveAll(x => x.StartsWith(groupMarker));
             }
 
             // Remarks are appended, not replaced, so loading twice into the same struct duplicates
@@ -138,7 +138,8 @@ namespace PWGVEHICLELIST
                 data.Add(row);
             }
 
-            File.WriteAllLines(FileName, data.ToArray());
+            // Written in the code page that LoadFromFile reads.
+            File.WriteAllLines(FileName, data.ToArray(), Encoding.Default);
         }
 
         /// <summary>
