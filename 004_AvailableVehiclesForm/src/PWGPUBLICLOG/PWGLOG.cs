@@ -251,7 +251,8 @@ namespace PWGPUBLICLOG
                 if (orderedRecord[NextRecord] == (byte)0x55 && orderedRecord[NextRecord + 1]==(byte)0xBB)
                 {
                     // Correct
-                    // A record holds at least its flag, time and checksum: a shorter length is bad.
+                    // The length counts its own byte, the flag and the time, so it is at least 6; a
+                    // shorter one is bad.
                     if (RecordLeng >= 6 && ValidateChecksum(orderedRecord, FoundAt + 2, NextRecord - 1)) 
                     {
                         // Starts Valid record...               
