@@ -62,9 +62,9 @@ public class NewScreensTests
         MakeTemplate(work);
 
         // as UpgradeForm: extract, load the .TPL, then the steps in their order
-        ZCompression.Zip.ZipFile zip = new ZCompression.Zip.ZipFile(Path.Combine(work, "T.SLT"));
+        Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile(Path.Combine(work, "T.SLT"));
         zip.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
-        foreach (ZCompression.Zip.ZipEntry entry in zip.Entries)
+        foreach (Ionic.Zip.ZipEntry entry in zip.Entries)
             using (MemoryStream ms = new MemoryStream())
             {
                 Assert.True(StaticGlobals.Common.ExtractZipEntry(zip, entry.FileName, ms) >= 0);

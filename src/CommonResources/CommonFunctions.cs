@@ -115,7 +115,7 @@ namespace CommonResources
         /// <param name="entryFileName">The entry's name in the zip.</param>
         /// <param name="output">Receives the entry's data.</param>
         /// <returns>0, or -1 when the entry cannot be extracted (absent, wrong password, damaged).</returns>
-        public int ExtractZipEntry(ZCompression.Zip.ZipFile zip, string entryFileName, MemoryStream output)
+        public int ExtractZipEntry(Ionic.Zip.ZipFile zip, string entryFileName, MemoryStream output)
         {
             try
             {

@@ -12,7 +12,7 @@ using System.Text.RegularExpressions;
 using System.Linq;
 
 using CommonResources;
-using ZCompression.Zip;
+using Ionic.Zip;
 using VELRIRIX;
 using PWGCOMMAND;
 using MD5COMPUTE;

@@ -51,7 +51,7 @@ namespace PWGUser
         {
             int    l_ret           = 0;
             // Declared here so the catch below can close the package too.
-            ZCompression.Zip.ZipFile l_zipTemplateFile = null;
+            Ionic.Zip.ZipFile l_zipTemplateFile = null;
 
             try 
             {
@@ -72,7 +72,7 @@ namespace PWGUser
 
                 MemoryStream    l_entryStream;
 
-                l_zipTemplateFile = new ZCompression.Zip.ZipFile(templateFileName);
+                l_zipTemplateFile = new Ionic.Zip.ZipFile(templateFileName);
                 l_zipTemplateFile.Password = "TEMPLATE_PASSWORD_PLACEHOLDER";
 
                 // Extract template files
@@ -87,7 +87,7 @@ namespace PWGUser
 
                 bool          l_extracted = true;
                 
-                foreach (ZCompression.Zip.ZipEntry l_zipEntry in l_zipTemplateFile.Entries)
+                foreach (Ionic.Zip.ZipEntry l_zipEntry in l_zipTemplateFile.Entries)
                 {
                     l_entryStream = new MemoryStream();
 

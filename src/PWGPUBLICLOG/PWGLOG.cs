@@ -10,7 +10,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using System.Data;
-using ZCompression;
+using Ionic;
 using PWGResources;
 using PWGBACKUPDEFS;
 using CONVERT;
@@ -176,7 +176,7 @@ namespace PWGPUBLICLOG
 
             decodedData = new byte[origSize];
 
-            ZCompression.Zlib.ZlibStream Decompressor = new ZCompression.Zlib.ZlibStream(new MemoryStream(buffSrc), ZCompression.Zlib.CompressionMode.Decompress);
+            Ionic.Zlib.ZlibStream Decompressor = new Ionic.Zlib.ZlibStream(new MemoryStream(buffSrc), Ionic.Zlib.CompressionMode.Decompress);
 
             Decompressor.Read(decodedData, 0, decodedData.Length);
         }

@@ -613,7 +613,7 @@ namespace PWGBACKUPDEFS
       File_Header[1] = (byte)(input.Length >> 8);
       File_Header[2] = (byte)(input.Length);
       // +3,4 CRC
-      uint file_crc = (uint)new ZCompression.Crc.CRC32().GetCrc32(input);
+      uint file_crc = (uint)new Ionic.Crc.CRC32().GetCrc32(input);
       File_Header[3] = (byte)(file_crc >> 24);
       File_Header[4] = (byte)(file_crc >> 16);
       File_Header[5] = (byte)(file_crc >> 8);
@@ -621,7 +621,7 @@ namespace PWGBACKUPDEFS
       File_Header[7] = 0; //Compressed Type
       try
       {
-        using (ZCompression.Zlib.ZlibStream ouStream = new ZCompression.Zlib.ZlibStream(output, ZCompression.Zlib.CompressionMode.Compress, ZCompression.Zlib.CompressionLevel.Level6, true))
+        using (Ionic.Zlib.ZlibStream ouStream = new Ionic.Zlib.ZlibStream(output, Ionic.Zlib.CompressionMode.Compress, Ionic.Zlib.CompressionLevel.Level6, true))
         {
           ouStream.Write(Data, 0, Data.Length);
           ouStream.Close();
@@ -642,7 +642,7 @@ namespace PWGBACKUPDEFS
 
     public int Decompress(byte[] Data, ref byte[] Decompressed)
     {
-      ZCompression.Crc.CRC32 CrcChecker = new ZCompression.Crc.CRC32();
+      Ionic.Crc.CRC32 CrcChecker = new Ionic.Crc.CRC32();
       uint file_crc;
       ushort file_len;
       byte[] File_Header = new byte[8];
@@ -665,7 +665,7 @@ namespace PWGBACKUPDEFS
       file_crc |= File_Header[6];
       try
       {
-        using (ZCompression.Zlib.ZlibStream outStream = new ZCompression.Zlib.ZlibStream(output, ZCompression.Zlib.CompressionMode.Decompress, ZCompression.Zlib.CompressionLevel.Level6, true))
+        using (Ionic.Zlib.ZlibStream outStream = new Ionic.Zlib.ZlibStream(output, Ionic.Zlib.CompressionMode.Decompress, Ionic.Zlib.CompressionLevel.Level6, true))
         {
           outStream.Write(Compressed, 0, Compressed.Length);
           CrcChecker.SlurpBlock(output.ToArray(), 0, output.ToArray().Length);
