@@ -105,8 +105,7 @@ namespace PWGCOMMAND
         const byte RIV_SPECIAL_COMMAND = 0xFC;
 
         /// <summary>
-        /// The frame header byte, equal to USB_GET_IDENTIFICATION, which the command builders use
-        /// in its place.
+        /// The frame header byte.
         /// </summary>
         const byte ID = 0x10;
         /// <summary>
@@ -853,7 +852,7 @@ namespace PWGCOMMAND
             int RetCode;
 
 
-            Image img = (Image)LoadedBitmap;
+            Image img = LoadedBitmap;
             // The image is redrawn into 16-bit RGB565 before saving as BMP.
             Bitmap newBmp = new Bitmap(img.Width, img.Height, PixelFormat.Format16bppRgb565);
             using (Graphics gr = Graphics.FromImage(newBmp))
@@ -1179,7 +1178,7 @@ namespace PWGCOMMAND
             // big-endian length and byte 3 is the sub-command, followed by its parameters and a
             // trailing checksum. The length counts the sub-command and its parameters, not the
             // header or the checksum; here it is 1 for the bare sub-command.
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_GET_IDENTIFICATION;
@@ -1277,7 +1276,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_GET_HWSW_VERSION;
@@ -1317,7 +1316,7 @@ namespace PWGCOMMAND
             // The 16-bit version is printed as 4 hex digits with a dot after the first two.
             // Example: 0x0123 gives "01.23".
             strDev = strDev + "HW: " + String.Format("{0:X4}", myDevice.Version.HW).Insert(2, ".") + Environment.NewLine;
-            strDev = strDev + "FW: " + String.Format("{0:X4}", myDevice.Version.SW).Insert(2, "."); ;
+            strDev = strDev + "FW: " + String.Format("{0:X4}", myDevice.Version.SW).Insert(2, ".");
 
             return strDev;
         }
@@ -1338,7 +1337,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_CHANGE_SESSION;
@@ -1369,7 +1368,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_GET_SERIAL_NUMBER;
@@ -1400,7 +1399,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_PREPARE_LOG;
@@ -1448,7 +1447,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_BACKUP;
@@ -1537,7 +1536,7 @@ namespace PWGCOMMAND
             int len = Size + 1;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             // Length is Size + 1 for the sub-command byte. Size must leave room in MAX_SIZE for
             // the 4 header bytes and the checksum.
             Command[Index++] = (byte)(len >> 8);
@@ -1568,7 +1567,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_CREDITS_MANAGEMENT;
@@ -1605,7 +1604,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_CREDITS_MANAGEMENT;
@@ -1643,7 +1642,7 @@ namespace PWGCOMMAND
             int len = CREDITS_SIZE + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_CREDITS_MANAGEMENT;
@@ -1674,7 +1673,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_UNLOCK_PWG;
@@ -1714,7 +1713,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Length 6 covers the sub-command, the option byte and the 4 key bytes. The key is
             // sent big-endian.
@@ -1748,7 +1747,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_INSTALL_UNIQUE;
@@ -1822,7 +1821,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_CREATE_REPORT;
@@ -1850,7 +1849,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x04;
             Command[Index++] = USB_INSTALL_PRT;
@@ -1881,7 +1880,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_GET_STATUS;
@@ -1914,7 +1913,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x05;
             Command[Index++] = USB_MAKE_SIGNATURE;
@@ -1974,7 +1973,7 @@ namespace PWGCOMMAND
             int len = Message.Length + 3;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_ADD_TO_LOG;
@@ -2009,7 +2008,7 @@ namespace PWGCOMMAND
             byte[] Answer = null;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x08;
             Command[Index++] = USB_SET_TIME_DATE;
@@ -2048,10 +2047,10 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
-            Command[Index++] = 0x40;
+            Command[Index++] = USB_ERASE_PWG;
             Command[Index++] = 0x00;
             Command[Index++] = CommandCks(Command, Index);
 
@@ -2085,14 +2084,14 @@ namespace PWGCOMMAND
             byte[] Command = new byte[MAX_SIZE];
             byte[] Answer = null;
             int Index;
-            // Length covers the sub-command 0x40, the option 0x01 and the key bytes.
+            // Length covers the sub-command USB_ERASE_PWG, the option 0x01 and the key bytes.
             int Len = 2 + Key.Length;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(Len >> 8);
             Command[Index++] = (byte)(Len & 0xFF);
-            Command[Index++] = 0x40;
+            Command[Index++] = USB_ERASE_PWG;
             Command[Index++] = 0x01;
             Array.Copy(Key, 0, Command, Index, Key.Length);
             Index += Key.Length;
@@ -2125,7 +2124,7 @@ namespace PWGCOMMAND
             int len = FileName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_FILE_CRC;
@@ -2165,7 +2164,7 @@ namespace PWGCOMMAND
             int len = FileName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_OPEN_FILE_READ;
@@ -2204,7 +2203,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x06;
             Command[Index++] = USB_READ_FILE_EX;
@@ -2252,7 +2251,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x05;
             Command[Index++] = USB_CLOSE_FILE_READ;
@@ -2284,7 +2283,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x04;
             Command[Index++] = USB_OPEN_FILE_WRITE;
@@ -2337,7 +2336,7 @@ namespace PWGCOMMAND
             int len = Size + 8;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_WRITE_FILE_EX;
@@ -2369,7 +2368,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Fixed length 8: the sub-command, 0x80, the fill byte, 3 offset bytes and 2 size
             // bytes.
@@ -2410,7 +2409,7 @@ namespace PWGCOMMAND
             int len = FileName.Length + 6;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_CLOSE_FILE_WRITE;
@@ -2446,7 +2445,7 @@ namespace PWGCOMMAND
             int len = FileName.Length + 6;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_CRYPT_CLOSE_WRITE;
@@ -2482,7 +2481,7 @@ namespace PWGCOMMAND
             int len = FileName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Only the low length byte is sent and the high byte is fixed at 0, so the path must
             // be at most 253 characters.
@@ -2516,7 +2515,7 @@ namespace PWGCOMMAND
             int len = PathName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Only the low length byte is sent, as in Delete_File.
             Command[Index++] = (byte)(len);
@@ -2549,7 +2548,7 @@ namespace PWGCOMMAND
             int len = PathName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_REMOVE_DIR;
@@ -2587,7 +2586,7 @@ namespace PWGCOMMAND
             int len = oldlen + newlen + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = (byte)(len);
             Command[Index++] = USB_RENAME_FILE;
@@ -2613,7 +2612,7 @@ namespace PWGCOMMAND
         /// <returns>ErrorCode</returns>
         public int View_Dir(int DeviceIndex, string PathName, ref List<s_FILEDESC> FileList)
         {
-            int i, RetCode, Len, Index, l, pos;
+            int RetCode, Len, Index, l, pos;
 
             //Command Preparation
             byte[] Command = new byte[MAX_SIZE];
@@ -2621,7 +2620,7 @@ namespace PWGCOMMAND
             int len = PathName.Length + 2;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_VIEW_DIR;
@@ -2701,7 +2700,7 @@ namespace PWGCOMMAND
             len = 3 + PathName.Length + Name.Length;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = (byte)len;
             Command[Index++] = USB_FILE_EXIST;
@@ -2740,7 +2739,7 @@ namespace PWGCOMMAND
 
             //Read Database
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x04;
             Command[Index++] = USB_GET_DB;
@@ -2779,7 +2778,7 @@ namespace PWGCOMMAND
 
             //Read Database
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x05;
             Command[Index++] = USB_GET_DB_FILE;
@@ -2816,7 +2815,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_OPEN_UNIQUE;
@@ -2845,7 +2844,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_SECTION_GET_INDEX;
@@ -2887,7 +2886,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_OPEN_SECTION_READ;
@@ -2919,7 +2918,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x07;
             Command[Index++] = USB_READ_SECTION_EX;
@@ -2964,7 +2963,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_SECTION_GET_DESC;
@@ -3005,7 +3004,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x05;
             Command[Index++] = USB_OPEN_SECTION_WRITE;
@@ -3059,7 +3058,7 @@ namespace PWGCOMMAND
             int len = Size + 9;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_WRITE_SECTION_EX;
@@ -3092,7 +3091,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Fixed length 9: the sub-command, the section byte, 0x80, the fill byte, 3 offset
             // bytes and 2 size bytes.
@@ -3130,7 +3129,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x06;
             Command[Index++] = USB_CLOSE_SECTION_WRITE;
@@ -3162,7 +3161,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_CLOSE_UNIQUE;
@@ -3189,7 +3188,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = USB_CLEAR_UNIQUE;
@@ -3221,7 +3220,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x04;
             Command[Index++] = USB_APP_REQUEST_UPLOAD;
@@ -3256,7 +3255,7 @@ namespace PWGCOMMAND
             int len = Size + 6;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = (byte)(len >> 8);
             Command[Index++] = (byte)(len & 0xFF);
             Command[Index++] = USB_APP_UPLOAD;
@@ -3290,7 +3289,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x01;
             Command[Index++] = USB_APP_INSTALL;
@@ -3319,7 +3318,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             // Length 9 covers the sub-command and exactly 8 serial-number bytes. Data must hold at
             // least 8.
@@ -3353,7 +3352,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x03;
             Command[Index++] = USB_SET_LANGUAGE;
@@ -3391,7 +3390,7 @@ namespace PWGCOMMAND
             int Index;
 
             Index = 0;
-            Command[Index++] = USB_GET_IDENTIFICATION;
+            Command[Index++] = ID;
             Command[Index++] = 0x00;
             Command[Index++] = 0x02;
             Command[Index++] = RIV_SPECIAL_COMMAND;
