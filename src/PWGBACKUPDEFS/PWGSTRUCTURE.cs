@@ -121,13 +121,13 @@ namespace PWGBACKUPDEFS
       byte[] Desc_bytes = new byte[Desc.Length];
       Array.Copy(SrcBuffer, Offset + 2, Desc_bytes, 0, Desc.Length);
       Desc.Raw = (byte[])Desc_bytes.Clone();
-      if (Desc.Type == 1) //hex
+      if (Desc.Type == (byte)DESC_TYPE.BINARY)
       {
         Desc.Description = BitConverter.ToString(Desc_bytes).Replace("-", "");
       }
       else
       {
-        if (Desc.Type == 2) //word
+        if (Desc.Type == (byte)DESC_TYPE.ASCIISWAP)
         {
           if (Desc.Length % 2 == 1) Desc.Length--;
           for (int i = 0; i < Desc.Length; i += 2)
@@ -142,7 +142,7 @@ namespace PWGBACKUPDEFS
     public void StringToDesc(string SrcString, ref s_DESC Desc)
     {
       if (SrcString.Length > 20) SrcString = SrcString.Substring(0, 20);
-      Desc.Type = 0;//Ascii
+      Desc.Type = (byte)DESC_TYPE.ASCII;
       Desc.Length = (byte)SrcString.Length;
       Desc.Description = SrcString;
       Desc.Raw = null;
@@ -231,7 +231,7 @@ namespace PWGBACKUPDEFS
         Array.Copy(ModData, E.Start, M, 0, E.Size);
         if (!M.SequenceEqual(O))
         {
-          if (DATA.CarData.FILEID[1] == 0x01)
+          if (DATA.CarData.FILEID[(int)DATA_FILEID_OFFSET.LEVEL] == (int)DATA_FILEID_LEVEL.WARNING)
             Result = 1;
           else
             Result = -1;
@@ -444,9 +444,7 @@ namespace PWGBACKUPDEFS
 
     public string DATAToEcuID(s_DATA DATA)
     {
-      string ret = string.Format("00{0:X2}{1:X2}{2:X2}", DATA.CarData.PWG_Protocol, DATA.CarData.EcuFam, DATA.CarData.EcuModel);
-
-      return ret;
+      return string.Format("00{0:X2}{1:X2}{2:X2}", DATA.CarData.PWG_Protocol, DATA.CarData.EcuFam, DATA.CarData.EcuModel);
     }
     public byte[] DescToBuffer(s_DESC Desc)
     {
@@ -461,8 +459,7 @@ namespace PWGBACKUPDEFS
 
     public byte[] ORIToBuffer(s_ORI ORI)
     {
-      byte[] Buffer = ORI.M.ToArray();
-      return Buffer;
+      return ORI.M.ToArray();
     }
 
     public byte[] MODToBuffer(s_MOD MOD)//it is assumed that MOD.DESC already contains the description as needed.
@@ -537,12 +534,12 @@ namespace PWGBACKUPDEFS
       byte[] Data = new byte[Buff.Length - Desc.Length];
       Array.Copy(Buff, 0, Desc, 0, Desc.Length);
       Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
-      byte[] retCompressed = null;
-      Result = Decompress(Data, ref retCompressed);
+      byte[] retDecompressed = null;
+      Result = Decompress(Data, ref retDecompressed);
       if (Result != 0) return Result;
-      Buff = new byte[Desc.Length + retCompressed.Length];
+      Buff = new byte[Desc.Length + retDecompressed.Length];
       Array.Copy(Desc, 0, Buff, 0, Desc.Length);
-      Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+      Array.Copy(retDecompressed, 0, Buff, Desc.Length, retDecompressed.Length);
       return 0;
     }
     public int CreateCompressedDiff(ref byte[] Buff)
@@ -578,16 +575,16 @@ namespace PWGBACKUPDEFS
       byte[] Data = new byte[Buff.Length - Desc.Length];
       Array.Copy(Buff, 0, Desc, 0, Desc.Length);
       Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
-      byte[] retCompressed = null;
-      Result = Decompress(Data, ref retCompressed);
+      byte[] retDecompressed = null;
+      Result = Decompress(Data, ref retDecompressed);
       if (Result != 0) return Result;
-      if ((retCompressed.Length == 16) && (retCompressed.All(x => x.Equals((byte)0xFF))))
+      if ((retDecompressed.Length == 16) && (retDecompressed.All(x => x.Equals((byte)0xFF))))
         Buff = Desc;
       else
       {
-        Buff = new byte[Desc.Length + retCompressed.Length];
+        Buff = new byte[Desc.Length + retDecompressed.Length];
         Array.Copy(Desc, 0, Buff, 0, Desc.Length);
-        Array.Copy(retCompressed, 0, Buff, Desc.Length, retCompressed.Length);
+        Array.Copy(retDecompressed, 0, Buff, Desc.Length, retDecompressed.Length);
       }
       return 0;
     }
@@ -627,9 +624,8 @@ namespace PWGBACKUPDEFS
           ouStream.Close();
         }
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        string s = ex.Message;
         input.Dispose();
         output.Dispose();
         return 97;
@@ -674,7 +670,7 @@ namespace PWGBACKUPDEFS
           {
             input.Dispose();
             output.Dispose();
-            return 97;
+            return (int)PWGCOMMAND.PWG_ERROR.FILE_ERROR_DECOMPRESS;
           }
           else
           {
@@ -685,12 +681,11 @@ namespace PWGBACKUPDEFS
           }
         }
       }
-      catch (Exception ex)
+      catch (Exception)
       {
-        string s = ex.Message;
         input.Dispose();
         output.Dispose();
-        return 97;
+        return (int)PWGCOMMAND.PWG_ERROR.FILE_ERROR_DECOMPRESS;
       }
     }
   }

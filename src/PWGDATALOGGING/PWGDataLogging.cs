@@ -97,7 +97,7 @@ namespace PWGDATALOGGING
             int offset = 16 + (64 + Shift) * Header.Signal;
             byte[] dataBuffer = new byte[Src.Length - offset];
             Array.Copy(Src, offset, dataBuffer, 0, dataBuffer.Length);
-            int offset3 = 0;
+            int recordOffset = 0;
             do
             {
                 s_RESULT Result = new s_RESULT();
@@ -105,9 +105,9 @@ namespace PWGDATALOGGING
                 Result.Checksum = new byte[2];
                 Result.TimeStamp = new byte[4];
 
-                Array.Copy(dataBuffer, offset3, Result.Data, 0, r_Index.DATALENGHT);
-                Array.Copy(dataBuffer, offset3 + r_Index.TIMESTAMP, Result.TimeStamp, 0, 4);
-                Array.Copy(dataBuffer, offset3 + r_Index.CHECKSUM, Result.Checksum, 0, 2);
+                Array.Copy(dataBuffer, recordOffset, Result.Data, 0, r_Index.DATALENGHT);
+                Array.Copy(dataBuffer, recordOffset + r_Index.TIMESTAMP, Result.TimeStamp, 0, 4);
+                Array.Copy(dataBuffer, recordOffset + r_Index.CHECKSUM, Result.Checksum, 0, 2);
 
                 byte[] input = new byte[r_Index.DATALENGHT+4];
 
@@ -119,8 +119,8 @@ namespace PWGDATALOGGING
 
                     Results.Add(Result);
                 }
-                offset3 += r_Index.SIZE;
-            } while (offset3 < dataBuffer.Length);
+                recordOffset += r_Index.SIZE;
+            } while (recordOffset < dataBuffer.Length);
 
 
         }
@@ -149,8 +149,7 @@ namespace PWGDATALOGGING
             float calCoeff_2 = BitConverter.ToSingle(P2, 0);
             float calCoeff_3 = BitConverter.ToSingle(P3, 0);
             float calCoeff_4 = BitConverter.ToSingle(P4, 0);
-            float fPhysic = (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
-            return fPhysic;
+            return (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
         }
 
         private float BinaryToPhysic(int Value, byte[] P1, byte[] P2, byte[] P3, byte[] P4)
@@ -160,19 +159,16 @@ namespace PWGDATALOGGING
             float calCoeff_3 = BitConverter.ToSingle(P3, 0);
             float calCoeff_4 = BitConverter.ToSingle(P4, 0);
 
-            float fPhysic = (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
-
-            return fPhysic;
+            return (float)Math.Round((decimal)((calCoeff_1 * Value + calCoeff_2) / (calCoeff_3 * Value + calCoeff_4)), 2);
         }
 
         private string DescryptionToString(byte[] Desc)
         {
-            string str = System.Text.Encoding.ASCII.GetString(Desc);
-            return str.TrimEnd('\0');
+            return System.Text.Encoding.ASCII.GetString(Desc).TrimEnd('\0');
 
         }
 
-        private void BufferToDataset(List<s_SIGNAL> Signals, List<s_RESULT> Results, ref DataSet DataGrid)
+        private void BufferToDataset(List<s_SIGNAL> Signals, List<s_RESULT> Results, ref DataSet Values)
         {
             DataTable dt = new DataTable();
 
@@ -185,9 +181,8 @@ namespace PWGDATALOGGING
             uint thisTimeStamp = 0;
             uint compensation = 0;
 
-            foreach (var element in Signals)
+            foreach (s_SIGNAL signal in Signals)
             {
-                s_SIGNAL signal = element;
                 dt.Columns.Add(DescryptionToString(signal.Description), typeof(float));
 
             }
@@ -200,18 +195,17 @@ namespace PWGDATALOGGING
                 thisTimeStamp = cnvTimeStamp.ReverseUInt32(BitConverter.ToUInt32(item.TimeStamp, 0));
                 uint msec = thisTimeStamp - previousTimeStamp;
 
-                foreach (var element in Signals)
+                foreach (s_SIGNAL signal in Signals)
                 {
-                    s_SIGNAL signal = element;
                     int nValue = 0;
                     float fMin = BitConverter.ToSingle(signal.Minimum, 0);
                     float fMax = BitConverter.ToSingle(signal.Maximum, 0);
                     if (signal.Lenght > 1)
                     {
                         byte[] tmp = new byte[Math.Max(4, (int)signal.Lenght)];
-                        Array.Copy(item.Data, (int)signal.StartPosition, tmp, signal.ByteOrder != 0 ? 0 : tmp.Length - signal.Lenght, (int)signal.Lenght);
+                        Array.Copy(item.Data, (int)signal.StartPosition, tmp, signal.ByteOrder != (byte)BYTEORDER.HL ? 0 : tmp.Length - signal.Lenght, (int)signal.Lenght);
 
-                        if (signal.ByteOrder != 0)
+                        if (signal.ByteOrder != (byte)BYTEORDER.HL)
                             nValue = BitConverter.ToInt32(tmp, 0);
                         else
                             nValue = BitConverter.ToInt32(tmp.Reverse().ToArray(), 0);
@@ -251,8 +245,8 @@ namespace PWGDATALOGGING
 
             }
 
-            DataGrid.Tables.Clear();
-            DataGrid.Tables.Add(dt);
+            Values.Tables.Clear();
+            Values.Tables.Add(dt);
 
         }
 

@@ -108,12 +108,12 @@ namespace PWGPUBLICLOG
 
 
             // Decode inner part
-            DecodeHeaderSection(locHeader, ref Header.EEprom, 1, 4);
-            DecodeHeaderSection(locHeader, ref Header.Backup, 6, 9);
-            DecodeHeaderSection(locHeader, ref Header.History, 11, 14);
-            DecodeHeaderSection(locHeader, ref Header.Micro, 16, 19);
-            DecodeHeaderSection(locHeader, ref Header.ECUDesc, 21, 24);
-            DecodeHeaderSection(locHeader, ref Header.TestData, 26, 29);
+            DecodeHeaderSection(locHeader, ref Header.EEprom, (uint)LOG_HEADER_OFFSET.EEPROM_SIZE, (int)LOG_HEADER_OFFSET.EEPROM_CRC16);
+            DecodeHeaderSection(locHeader, ref Header.Backup, (uint)LOG_HEADER_OFFSET.BACKUP_SIZE, (int)LOG_HEADER_OFFSET.BACKUP_CRC16);
+            DecodeHeaderSection(locHeader, ref Header.History, (uint)LOG_HEADER_OFFSET.HISTORY_SIZE, (int)LOG_HEADER_OFFSET.HISTORY_CRC16);
+            DecodeHeaderSection(locHeader, ref Header.Micro, (uint)LOG_HEADER_OFFSET.MICRO_SIZE, (int)LOG_HEADER_OFFSET.MICRO_CRC16);
+            DecodeHeaderSection(locHeader, ref Header.ECUDesc, (uint)LOG_HEADER_OFFSET.ECUDESC_SIZE, (int)LOG_HEADER_OFFSET.ECUDESC_CRC16);
+            DecodeHeaderSection(locHeader, ref Header.TestData, (uint)LOG_HEADER_OFFSET.TESTDATA_SIZE, (int)LOG_HEADER_OFFSET.TESTDATA_CRC16);
 
             // Store the key values for the decype of the data sections
             microKey = new byte[4];
@@ -291,8 +291,6 @@ namespace PWGPUBLICLOG
             Record.Flag = 0xC0;
             Record.Time = 0x00;
             string locString = "Bad record at 0x" + RecordStart.ToString("X6");
-            Record.Data = new byte[locString.Length];
-
             Record.Data = Encoding.ASCII.GetBytes(locString);
             Record.Checksum = 0;
 
@@ -325,7 +323,7 @@ namespace PWGPUBLICLOG
             Record.Flag = SrcBuffer[Offset + 3];
             Record.Data = new byte[Record.Length - 6];
             Array.Copy(SrcBuffer, Offset + 8, Record.Data, 0, Record.Data.Length);
-            Record.Checksum = SrcBuffer[(int)Offset + Record.Length + 2];
+            Record.Checksum = SrcBuffer[Offset + Record.Length + 2];
 
             RecordList.Add(Record);
         }
@@ -500,16 +498,16 @@ namespace PWGPUBLICLOG
             }
             else
             {
-                int LinesOf = 16;
+                int BytesPerLine = 16;
                 nLine = 0;
-                DstStrings = new string[((RData.Length - 1) / LinesOf) + 1];
+                DstStrings = new string[((RData.Length - 1) / BytesPerLine) + 1];
 
                 do
                 {
-                    Offset = nLine * LinesOf;
+                    Offset = nLine * BytesPerLine;
 
-                    if (Offset + LinesOf < RData.Length)
-                        ActualLength = LinesOf;
+                    if (Offset + BytesPerLine < RData.Length)
+                        ActualLength = BytesPerLine;
                     else
                         ActualLength = RData.Length - Offset;
 
