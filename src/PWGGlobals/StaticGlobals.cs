@@ -57,11 +57,11 @@ namespace PWGGlobals
         /// </summary>
         public enum NODE_MASK : byte
         {
-			NEVER = (byte)0x00,
-			IDLE = (byte)0xFF,
-			ALWAYS = (byte)0x03,
-			DEVICE = (byte)0x02,
-			SERVICE = (byte)0x01
+			NEVER = 0x00,
+			IDLE = 0xFF,
+			ALWAYS = 0x03,
+			DEVICE = 0x02,
+			SERVICE = 0x01
         }
         /// <summary>
         /// The Service definition.
@@ -139,10 +139,10 @@ namespace PWGGlobals
         /// </summary>
         public static s_VEHICLE_INFO[] VehicleInfo =
             {
-				new s_VEHICLE_INFO(CONTRACTS.CAR,		VELRIRIX.VEHICLE_TYPE.CAR,		"Car",		"Cars",		"IDS_VEHICLES_CARS",	"AUTO",		"DefaultTemplateCar",		"DefaultCars", "Car"),
-                    new s_VEHICLE_INFO(CONTRACTS.BIKE,		VELRIRIX.VEHICLE_TYPE.BIKE,		"Bike",		"Bike",		"IDS_VEHICLES_BIKES",	"MOTO",		"DefaultTemplateBike",		"DefaultBike", "Bike"),
-				    new s_VEHICLE_INFO(CONTRACTS.TRACTOR,	VELRIRIX.VEHICLE_TYPE.TRACTOR,	"Tractor",	"Tractors",	"IDS_VEHICLES_TRACTORS","TRTT",		"DefaultTemplateTractor",	"DefaultTractors", "Tractor"),
-                    new s_VEHICLE_INFO(CONTRACTS.BOAT,		VELRIRIX.VEHICLE_TYPE.BOAT,		"Boat",		"Boat",		"IDS_VEHICLES_BOATS",	"BOAT",		"DefaultTemplateBoat",		"DefaultBoat", "Boat")
+				new s_VEHICLE_INFO(CONTRACTS.CAR,		VELRIRIX.VEHICLE_TYPE.CAR,		"Car",		"Cars",		"IDS_VEHICLES_CARS",	"AUTO",		PWGTemplate.DTCars,		PWGTemplate.DICars, "Car"),
+                    new s_VEHICLE_INFO(CONTRACTS.BIKE,		VELRIRIX.VEHICLE_TYPE.BIKE,		"Bike",		"Bike",		"IDS_VEHICLES_BIKES",	"MOTO",		PWGTemplate.DTBike,		PWGTemplate.DIBike, "Bike"),
+				    new s_VEHICLE_INFO(CONTRACTS.TRACTOR,	VELRIRIX.VEHICLE_TYPE.TRACTOR,	"Tractor",	"Tractors",	"IDS_VEHICLES_TRACTORS","TRTT",		PWGTemplate.DTTractor,	PWGTemplate.DITractor, "Tractor"),
+                    new s_VEHICLE_INFO(CONTRACTS.BOAT,		VELRIRIX.VEHICLE_TYPE.BOAT,		"Boat",		"Boat",		"IDS_VEHICLES_BOATS",	"BOAT",		PWGTemplate.DTBoat,		PWGTemplate.DIBoat, "Boat")
 			};
         /// <summary>
         /// The software-upgrade directory definition.
@@ -275,8 +275,7 @@ namespace PWGGlobals
         /// </summary>
         public static bool translateRuleFunction(String assemblyName)
         {
-            bool bReturn = (assemblyName.StartsWith("PWG") ? true : false);
-            return bReturn;
+            return assemblyName.StartsWith("PWG");
         }
         /// <summary>
         /// Set the main form reference.
@@ -661,11 +660,10 @@ namespace PWGGlobals
                         Error = VelriRix.DownloadFile(UpdInfo, ref ByteStream);
                     if ((Error != (int)VELRIRIX.CVelriRix.Error.PWGS_PWGS_ENOERROR) && (Error != (int)VELRIRIX.CVelriRix.Error.PWGS_ENOFILES))
                         return Error;
-                    string NewFile1 = TargetFile;
-                    string Dir = Path.GetDirectoryName(NewFile1);
+                    string Dir = Path.GetDirectoryName(TargetFile);
                     if (!Directory.Exists(Dir))
                         Directory.CreateDirectory(Dir);
-                    File.WriteAllBytes(NewFile1, ByteStream);
+                    File.WriteAllBytes(TargetFile, ByteStream);
                 }
            }
             return (int)VELRIRIX.CVelriRix.Error.PWGS_PWGS_ENOERROR;
@@ -694,10 +692,10 @@ namespace PWGGlobals
             {
                 bool download = false;
                 string TargetFile = UpdateDir + "\\" + Path.GetFileName(UpdInfo.Name);
-                int Count = ReportList.FindIndex(x => x.FileName.ToUpper().Contains(UpdInfo.Name.ToUpper()));
-                if (Count >= 0)
+                int Index = ReportList.FindIndex(x => x.FileName.ToUpper().Contains(UpdInfo.Name.ToUpper()));
+                if (Index >= 0)
                 {
-                    var Protocol = ReportList.ElementAt(Count);
+                    var Protocol = ReportList.ElementAt(Index);
                     
                     if (Protocol.CRC32 != UpdInfo.CRC32)
                         download = true;
@@ -777,9 +775,9 @@ namespace PWGGlobals
                     Error = PWGIII.File_CRC32(DeviceIndex, FileName2, ref CRC32);
                     if (Error != (int)PWGCommand.Errors.PWGIII_ENOERROR)
                         return false;
-                    uint CRC321 = new CRCCOMPUTE.CRC32().Calculate(File.ReadAllBytes(FileName1));
-                    uint CRC322 = new CONVERT.Convert().ReverseUInt32(CRC321);
-                    if (CRC32 != CRC322)
+                    uint FileCRC32 = new CRCCOMPUTE.CRC32().Calculate(File.ReadAllBytes(FileName1));
+                    uint FileCRC32Reversed = new CONVERT.Convert().ReverseUInt32(FileCRC32);
+                    if (CRC32 != FileCRC32Reversed)
                     {
                         byte[] Buffer = null;
 			            Error = PWGIII.DownloadFile(DeviceIndex, FileName2, ref Buffer);
@@ -944,12 +942,12 @@ namespace PWGGlobals
                     else
 				        return Error;
                 }
-				var BrandList = (Encoding.Default.GetString(Buffer)).Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-				var filterCodes = new List<string>(BrandList.ToList().Select(x => x.Split(';')[0])).ToList();
+				var BrandList = Encoding.Default.GetString(Buffer).Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+				var filterCodes = BrandList.Select(x => x.Split(';')[0]).ToList();
                 
                 s_VEHICLE_FILE vehicleFile = new s_VEHICLE_FILE(GroupList.ElementAt(0).ID);
                 VehicleList.LoadFromFile(ProtocolsDir + "\\" + DefaultVehiclesFileName(GroupList.ElementAt(0).ID) + VehicleList.DefaultListFileExt, ref vehicleFile);
-				vehicleFile.Vehicles = vehicleFile.Vehicles.Where(x => filterCodes.Contains(x.ID)).Select(y => y).ToList();
+				vehicleFile.Vehicles = vehicleFile.Vehicles.Where(x => filterCodes.Contains(x.ID)).ToList();
                 VehicleList.SaveToFile(vehicleFile, ProtocolsDir + "\\" + DefaultVehiclesFileName(GroupList.ElementAt(0).ID) + VehicleList.DefaultCustomSuffix + VehicleList.DefaultListFileExt);
                 return (int)PWGCommand.Errors.PWGIII_ENOERROR;
 		}
@@ -996,7 +994,7 @@ namespace PWGGlobals
             int Error = (int)PWGCommand.Errors.PWGIII_ENOERROR;
             MemoryStream MS;
 
-            ZipFile ZIP = new ZipFile(dataPath + @"\" + TEMPLATE.GraphicsFileName + ".GPH");
+            ZipFile ZIP = new ZipFile(dataPath + @"\" + TEMPLATE.GraphicsFileName + PWGTemplate.DefaultGraphicsExtension);
             ZipEntry e = null;
             for (int Index = 0; Index < ZIP.Entries.Count; Index++)
             {
@@ -1054,7 +1052,7 @@ namespace PWGGlobals
             {
                 if (string.IsNullOrEmpty(item.FileName))
                     continue;
-                string FileName = dataPath + @"\" + item.FileName + ".LNG";
+                string FileName = dataPath + @"\" + item.FileName + PWGTemplate.DefaultLanguageExtension;
                 if (File.Exists(FileName))
                 {
                     progressForm.SetMessage(Path.GetFileName(FileName));
@@ -1078,7 +1076,7 @@ namespace PWGGlobals
             {
                 if (string.IsNullOrEmpty(item.DlfileName))
                     continue;
-                string FileName = dataPath + @"\" + item.DlfileName + ".DLG";
+                string FileName = dataPath + @"\" + item.DlfileName + PWGTemplate.DefaultDatalogginExtension;
                 if (File.Exists(FileName))
                 {
                     progressForm.SetMessage(Path.GetFileName(FileName));
@@ -1172,9 +1170,8 @@ namespace PWGGlobals
                 File.Copy(FileName1, FileName2, true);
                 s_VEHICLE_FILE vehicleFile = new s_VEHICLE_FILE(TEMPLATE.VehicleGroup);
                 VehicleList.LoadFromFile(FileName1, ref vehicleFile);
-                ushort version = (1 << 8) | 0;
                 string FileName = dataPath + @"\" + TEMPLATE.VehiclesFileName + VehicleList.DefaultDataFileExt;
-                VehicleList.SaveToDAT(vehicleFile, FileName, new Version(version>>8, version&255));
+                VehicleList.SaveToDAT(vehicleFile, FileName, new Version(1, 0));
                 progressForm.SetMessage(uploadFileName);
                 MS = new MemoryStream(File.ReadAllBytes(FileName));
                 Error = PWGIII.UploadFile(DeviceIndex, uploadFileName, MS.ToArray(), (int)MS.Length);
@@ -1250,8 +1247,8 @@ namespace PWGGlobals
             bool LogExists = false;
             if (File.Exists(LogErrName)) LogExists = true;
             string ExMessage = Ex.Message;
-            string Date = DateTime.Now.ToString("ddMMyyyyHms") + ".log";
-            StreamWriter SWriter = new StreamWriter(Date, false, Encoding.Default);
+            string LogFileName = DateTime.Now.ToString("ddMMyyyyHms") + ".log";
+            StreamWriter SWriter = new StreamWriter(LogFileName, false, Encoding.Default);
             SWriter.WriteLine(DateTime.Now.ToString());
             SWriter.WriteLine("");
             SWriter.WriteLine("Exception: " + Ex.GetType().ToString());
@@ -1265,18 +1262,18 @@ namespace PWGGlobals
             {
                 ZIP = ZipFile.Read(LogErrName);
                 ZIP.Password = "<LOG_ARCHIVE_PASSWORD>";
-                ZIP.AddFile(Date);
+                ZIP.AddFile(LogFileName);
                 ZIP.Save();
             }
             else
             {
                 ZIP = new ZipFile();
                 ZIP.Password = "<LOG_ARCHIVE_PASSWORD>";
-                ZIP.AddFile(Date);
+                ZIP.AddFile(LogFileName);
                 ZIP.Save(LogErrName);
             }
             ZIP.Dispose();
-            File.Delete(Date);
+            File.Delete(LogFileName);
             System.Windows.Forms.MessageBox.Show(ExMessage, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
             if (LOC.QuestionMessage("IDS_SAVE_LOG").Equals(System.Windows.Forms.DialogResult.Yes))
             {

@@ -192,7 +192,7 @@ namespace PWGTEMPLATE
             }
 
             Data.VehicleGroup = Group.InnerText;
-            if (string.IsNullOrEmpty(Data.VehicleGroup.ToString())) return 1;
+            if (string.IsNullOrEmpty(Data.VehicleGroup)) return 1;
 
             Data.DeviceName = Device.SelectSingleNode("Name").InnerText;
             if (string.IsNullOrEmpty(Data.DeviceName)) return 1;
