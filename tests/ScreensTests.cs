@@ -66,7 +66,7 @@ public class ScreensTests
         {
             form.Show();
             Application.DoEvents();
-            form.EnableTreeMenu(2);
+            form.EnableTreeMenu((byte)StaticGlobals.NODE_MASK.DEVICE);
             CommonComponents.TreeMenu tree = form.Controls.OfType<CommonComponents.TreeMenu>().Single();
             tree.SelectedNode = tree.Nodes.Find("Vehicles", true).Single();
             Application.DoEvents();

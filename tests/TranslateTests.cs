@@ -39,25 +39,25 @@ namespace PWGUser.Tests
             TreeMenu tree = new TreeMenu() { RootVisible = false, DisabledColor = Color.Gray };
             tree.Create(new TreeMenuNode[]
             {
-                new TreeMenuNode("ROOT", "", "", 0, 0xFF),
-                new TreeMenuNode("Device", "ROOT", "IDS_DEVICE", 0, 0xFF),
-                new TreeMenuNode("Status", "Device", "IDS_DEVICE_SUMMARY", 0, 2),
-                new TreeMenuNode("Download", "Device", "IDS_DOWNLOAD", 0, 2),
-                new TreeMenuNode("Upload", "Device", "IDS_UPLOAD", 0, 2),
-                new TreeMenuNode("Erase", "Device", "IDS_ERASE", 0, 1),
-                new TreeMenuNode("Upgrade", "Device", "IDS_UPGRADE", 0, 2),
-                new TreeMenuNode("DownloadLog", "Device", "IDS_DOWNLOAD_LOG", 0, 2),
-                new TreeMenuNode("DBDiff", "Device", "IDS_DBDIFF", 0, 2),
-                new TreeMenuNode("Vehicles", "ROOT", "IDS_VEHICLES", 0, 0xFF),
+                new TreeMenuNode("ROOT", "", "", 0, (byte)StaticGlobals.NODE_MASK.IDLE),
+                new TreeMenuNode("Device", "ROOT", "IDS_DEVICE", 0, (byte)StaticGlobals.NODE_MASK.IDLE),
+                new TreeMenuNode("Status", "Device", "IDS_DEVICE_SUMMARY", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("Download", "Device", "IDS_DOWNLOAD", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("Upload", "Device", "IDS_UPLOAD", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("Erase", "Device", "IDS_ERASE", 0, (byte)StaticGlobals.NODE_MASK.SERVICE),
+                new TreeMenuNode("Upgrade", "Device", "IDS_UPGRADE", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("DownloadLog", "Device", "IDS_DOWNLOAD_LOG", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("DBDiff", "Device", "IDS_DBDIFF", 0, (byte)StaticGlobals.NODE_MASK.DEVICE),
+                new TreeMenuNode("Vehicles", "ROOT", "IDS_VEHICLES", 0, (byte)StaticGlobals.NODE_MASK.IDLE),
             }, new Image[0]);
-            tree.AddNode(new TreeMenuNode("Cars", "Vehicles", "IDS_VEHICLES_CARS", 0, 3));
+            tree.AddNode(new TreeMenuNode("Cars", "Vehicles", "IDS_VEHICLES_CARS", 0, (byte)StaticGlobals.NODE_MASK.ALWAYS));
 
-            tree.EnableNodes(2);     // the check-in failed: device screens only
+            tree.EnableNodes((byte)StaticGlobals.NODE_MASK.DEVICE);     // the check-in failed: device screens only
 
             Assert.Equal(new[] { "Device", "Vehicles" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Name));
             TreeNode[] all = tree.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).ToArray();
             Assert.Equal(new[] { "Erase" }, all.Where(n => n.ForeColor == Color.Gray).Select(n => n.Name));
-            Assert.Equal(2, tree.GetEnableLevel());
+            Assert.Equal((byte)StaticGlobals.NODE_MASK.DEVICE, tree.GetEnableLevel());
 
             IntPtr handle = tree.Handle;    // selecting raises BeforeSelect once the window exists
             tree.SelectedNode = tree.Nodes.Find("Erase", true)[0];

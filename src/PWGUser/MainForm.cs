@@ -35,16 +35,16 @@ namespace PWGUser
         /// </summary>
         private TreeMenuNode[] treeMenuNodes = new TreeMenuNode[]
         {
-            new TreeMenuNode(rootNode, "", "",0,0xFF), 
-            new TreeMenuNode(deviceParentNode, rootNode, "IDS_DEVICE",0,0xFF),  
-            new TreeMenuNode("Status", deviceParentNode, "IDS_DEVICE_SUMMARY",0,2), 
-            new TreeMenuNode("Download", deviceParentNode, "IDS_DOWNLOAD",0,2), 
-            new TreeMenuNode("Upload", deviceParentNode, "IDS_UPLOAD",0,2), 
-            new TreeMenuNode("Erase", deviceParentNode, "IDS_ERASE",0,1),
-            new TreeMenuNode("Upgrade", deviceParentNode, "IDS_UPGRADE",0,2),
-            new TreeMenuNode("DownloadLog", deviceParentNode, "IDS_DOWNLOAD_LOG",0,2),
-            new TreeMenuNode("DBDiff",deviceParentNode, "IDS_DBDIFF",0,2),
-            new TreeMenuNode(vehiclesParentNode, rootNode, "IDS_VEHICLES",0,0xFF),
+            new TreeMenuNode(rootNode, "", "",0,(byte)StaticGlobals.NODE_MASK.IDLE), 
+            new TreeMenuNode(deviceParentNode, rootNode, "IDS_DEVICE",0,(byte)StaticGlobals.NODE_MASK.IDLE),  
+            new TreeMenuNode("Status", deviceParentNode, "IDS_DEVICE_SUMMARY",0,(byte)StaticGlobals.NODE_MASK.DEVICE), 
+            new TreeMenuNode("Download", deviceParentNode, "IDS_DOWNLOAD",0,(byte)StaticGlobals.NODE_MASK.DEVICE), 
+            new TreeMenuNode("Upload", deviceParentNode, "IDS_UPLOAD",0,(byte)StaticGlobals.NODE_MASK.DEVICE), 
+            new TreeMenuNode("Erase", deviceParentNode, "IDS_ERASE",0,(byte)StaticGlobals.NODE_MASK.SERVICE),
+            new TreeMenuNode("Upgrade", deviceParentNode, "IDS_UPGRADE",0,(byte)StaticGlobals.NODE_MASK.DEVICE),
+            new TreeMenuNode("DownloadLog", deviceParentNode, "IDS_DOWNLOAD_LOG",0,(byte)StaticGlobals.NODE_MASK.DEVICE),
+            new TreeMenuNode("DBDiff",deviceParentNode, "IDS_DBDIFF",0,(byte)StaticGlobals.NODE_MASK.DEVICE),
+            new TreeMenuNode(vehiclesParentNode, rootNode, "IDS_VEHICLES",0,(byte)StaticGlobals.NODE_MASK.IDLE),
         };
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace PWGUser
 
                 StaticGlobals.SetLanguage(PWGUser.Properties.Settings.Default.LastLanguage);
 
-                foreach (RibbonButton aButton in (List<RibbonItem>) ribbonButtonLanguage.DropDownItems)
+                foreach (RibbonButton aButton in ribbonButtonLanguage.DropDownItems)
                 {
                     if (aButton.Tag.Equals(PWGUser.Properties.Settings.Default.LastLanguage))
                     {
@@ -201,7 +201,7 @@ namespace PWGUser
         /// </summary>
         public void DisableTreeMenu()
         {
-            EnableTreeMenu(0);
+            EnableTreeMenu((byte)StaticGlobals.NODE_MASK.NEVER);
         }
 
         /// <summary>
@@ -249,22 +249,19 @@ namespace PWGUser
 
             if (e.Node.Name == "Upgrade")
             {
-                UpgradeForm f = new UpgradeForm() { MdiParent = this };
-                f.Show();
+                new UpgradeForm() { MdiParent = this }.Show();
                 return;
             }
 
             if (e.Node.Name == "Status")
             {
-                SummaryForm f = new SummaryForm() { MdiParent = this };
-                f.Show();
+                new SummaryForm() { MdiParent = this }.Show();
                 return;
             }
 
             if (e.Node.Name.Equals("DBDiff"))
             {
-                DBDiffSync f_dbdiff = new DBDiffSync() { MdiParent = this };
-                f_dbdiff.Show();
+                new DBDiffSync() { MdiParent = this }.Show();
                 return;
             }
 
@@ -283,9 +280,9 @@ namespace PWGUser
 
                 f_vehicles.SetTranslate(StaticGlobals.LOC);
 
-                List<StaticGlobals.s_PANEL> z = new List<StaticGlobals.s_PANEL>();
-                z.Add(new StaticGlobals.s_PANEL(this, f_vehicles.labelTitle));
-                StaticGlobals.SetTheme(z);
+                List<StaticGlobals.s_PANEL> panels = new List<StaticGlobals.s_PANEL>();
+                panels.Add(new StaticGlobals.s_PANEL(this, f_vehicles.labelTitle));
+                StaticGlobals.SetTheme(panels);
 
                 f_vehicles.MdiParent = this;
                 f_vehicles.Show();
@@ -362,7 +359,7 @@ namespace PWGUser
 
             // set the complete vehicle list related to the contract
             StaticGlobals.s_VEHICLE_INFO confVeh = StaticGlobals.VehicleInfo.First(x => x.VehicleType == StaticGlobals.masterDevice.Info.Contracts);
-            treeMenu.AddNode(new TreeMenuNode(confVeh.NodeName, vehiclesParentNode, confVeh.NodeIDS, 0, 3)); // enable level 3 = enable all protocols of this device, don't care about vehicle
+            treeMenu.AddNode(new TreeMenuNode(confVeh.NodeName, vehiclesParentNode, confVeh.NodeIDS, 0, (byte)StaticGlobals.NODE_MASK.ALWAYS)); // enable level ALWAYS = enable all protocols of this device, don't care about vehicle
 
             StaticGlobals.DisableTreeMenu();
 
@@ -435,7 +432,7 @@ namespace PWGUser
                 outcome = StaticGlobals.DownloadUpdater("PWG3Updater",
                                                                     Path.GetDirectoryName(Application.ExecutablePath),
                                                                     ref outMessage1);
-                if (outcome != 0 && outcome != -7 && outcome != -9)
+                if (outcome != 0 && outcome != (int)CVelriRix.Error.PWGS_ENOFILES && outcome != (int)CVelriRix.Error.PWGS_EUPDATELOCKED)
                 {
                     StaticGlobals.LOC.ErrorMessage(outMessage1);
                     return outcome;
@@ -444,7 +441,7 @@ namespace PWGUser
                 outcome = StaticGlobals.DownloadInstallation("PWG3User", StaticGlobals.UpdateDir, ref outMessage1);
                 if (outcome != 0)
                 {
-                    if (outcome != -7 && outcome != -9)
+                    if (outcome != (int)CVelriRix.Error.PWGS_ENOFILES && outcome != (int)CVelriRix.Error.PWGS_EUPDATELOCKED)
                     {
                         StaticGlobals.LOC.ErrorMessage(outMessage1);
                         return outcome;
@@ -507,7 +504,7 @@ namespace PWGUser
                 string serverVersion = "";
                 updFileInfo.Clear();
                 outcome = StaticGlobals.VelriRix.MakeDownloadList(ref updFileInfo, ref serverVersion);
-                if (outcome != 0 && outcome != -7)
+                if (outcome != 0 && outcome != (int)CVelriRix.Error.PWGS_ENOFILES)
                 {
                     StaticGlobals.LOC.ErrorMessage(StaticGlobals.VelriRix.ErrorText(outcome));
                     return outcome;    
@@ -550,8 +547,7 @@ namespace PWGUser
                                     upload = true;
                                 else
                                 {
-                                    s_REPORT rep = reportFile[pos];
-                                    upload = (rep.CRC32 != au.CRC32);
+                                    upload = (reportFile[pos].CRC32 != au.CRC32);
                                 }
                             }
 
@@ -581,7 +577,7 @@ namespace PWGUser
                         //download file
                         byte[] fileBuffer = null;
                         outcome = StaticGlobals.VelriRix.DownloadFile(au, ref fileBuffer);
-                        if (outcome != 0 && outcome != -7)
+                        if (outcome != 0 && outcome != (int)CVelriRix.Error.PWGS_ENOFILES)
                         {
                             StaticGlobals.LOC.ErrorMessage(StaticGlobals.VelriRix.ErrorText(outcome));
                             return outcome;
@@ -630,7 +626,7 @@ namespace PWGUser
                 outcome = (int)e.Result;
                 if (outcome != 0)
                 {
-                    outcome = (outcome == -7) ? 0 : 1;
+                    outcome = (outcome == (int)CVelriRix.Error.PWGS_ENOFILES) ? 0 : 1;
                 }
                 else
                 {
@@ -695,9 +691,9 @@ namespace PWGUser
             exitUpdateFailure:
                 // enable only disable device and download log
                 if (outcome != 0)
-                    treeMenu.EnableNodes(2);
+                    treeMenu.EnableNodes((byte)StaticGlobals.NODE_MASK.DEVICE);
                 else
-                    treeMenu.EnableNodes(1);
+                    treeMenu.EnableNodes((byte)StaticGlobals.NODE_MASK.SERVICE);
                 #endregion 
             } 
             StaticGlobals.progressForm.Hide();  

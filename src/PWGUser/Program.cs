@@ -17,11 +17,11 @@ namespace PWGUser
 		[STAThread]
         static void Main()
         {
-            bool b;
-            // b is true only if this call created the named mutex; any later copy gets false and
-            // just shows the warning.
-            m = new System.Threading.Mutex(true, Application.ProductName, out b);
-            if (b)
+            bool createdNew;
+            // createdNew is true only if this call created the named mutex; any later copy gets false
+            // and just shows the warning.
+            m = new System.Threading.Mutex(true, Application.ProductName, out createdNew);
+            if (createdNew)
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);

@@ -98,19 +98,19 @@ namespace PWGUser
                 i = StaticGlobals.PWGIII.Read_Header(0, ref Buffer);
                 if (i == 0)
                 {
-                    // Bytes 14-15 of the header are stored big-endian, so they are reversed before
-                    // comparing; only the value 512 marks the backup as compressed, any other
-                    // value is read as plain data.
-                    if (convert.ReverseUInt16(BitConverter.ToUInt16(Buffer, 14)) == 512)
+                    // The VERSION bytes of the header are stored big-endian, so they are reversed
+                    // before comparing; only UNIQUE_VERSION.COMPRESSED marks the backup as
+                    // compressed, any other value is read as plain data.
+                    if (convert.ReverseUInt16(BitConverter.ToUInt16(Buffer, (int)HEADER_OFFSET.VERSION)) == (int)UNIQUE_VERSION.COMPRESSED)
                         Compressed = true;
 
                     U.BufferToINDEX(Buffer, 0, ref U.INDEX);
-                    // Section type 0 holds the device and vehicle data; First throws if the index
-                    // lists no type-0 section, so the header is expected to always carry one.
-                    int Size = (int)U.INDEX.SectionList.First(x => (x.Type.Equals((byte)0))).Length;
+                    // Section DATA holds the device and vehicle data; First throws if the index
+                    // lists no DATA section, so the header is expected to always carry one.
+                    int Size = (int)U.INDEX.SectionList.First(x => (x.Type.Equals((byte)SECTION_ID.DATA))).Length;
                     // Buffer is reused: the header bytes are replaced by the section bytes, so
                     // nothing after this line may read header offsets from Buffer.
-                    i = StaticGlobals.PWGIII.DownloadSection(0, 0, Size, ref Buffer);
+                    i = StaticGlobals.PWGIII.DownloadSection(0, (int)SECTION_ID.DATA, Size, ref Buffer);
                     if (i == 0)
                     {
                         if (Compressed)
@@ -189,13 +189,13 @@ namespace PWGUser
 
             switch (i)
             {
-                // Code 96 means the backup file is absent, so an extra error dialog reports the
-                // device as empty.
-                case 96:
+                // FILE_NOTFOUND means the backup file is absent, so an extra error dialog reports
+                // the device as empty.
+                case (int)PWGCOMMAND.PWG_ERROR.FILE_NOTFOUND:
                     Message = StaticGlobals.LOC.GetString("U_FILE_NOTFOUND");
                     StaticGlobals.LOC.ErrorMessage("IDS_DEVICE_EMPTY");
                     break;
-                case 97:
+                case (int)PWGCOMMAND.PWG_ERROR.FILE_ERROR_DECOMPRESS:
                     Message = StaticGlobals.LOC.GetString("U_FILE_ERROR_DECOMPRESS");
                     break;
                 default:

@@ -33,9 +33,9 @@ namespace PWGUser
         private void buttonBrowseTemplate_Click(object sender, EventArgs e)
         {
             OpenFileDialog l_dialog = new OpenFileDialog();
-            // Gives the extension without its dot: ".SLT".Substring(1, 3) is "SLT".
-            l_dialog.DefaultExt = ".SLT".Substring(1, ".SLT".Length - 1);
-            l_dialog.Filter = "Template files (*.SLT)|*.SLT";
+            // Gives the extension without its dot: DefaultSlaveExtension ".SLT" gives "SLT".
+            l_dialog.DefaultExt = PWGTEMPLATE.PWGTemplate.DefaultSlaveExtension.Substring(1, PWGTEMPLATE.PWGTemplate.DefaultSlaveExtension.Length - 1);
+            l_dialog.Filter = PWGTEMPLATE.PWGTemplate.DefaultSlaveFilter;
 
             // On cancel, the previous file name and Start state are left unchanged.
             if (!l_dialog.ShowDialog().Equals(DialogResult.OK)) return;
@@ -112,7 +112,7 @@ namespace PWGUser
                 l_zipTemplateFile.Dispose();
 
                 // Upgrade
-                string[] l_szTemplateFiles = l_extracted ? Directory.GetFiles(l_dirExtracted, "*.TPL") : new string[0];
+                string[] l_szTemplateFiles = l_extracted ? Directory.GetFiles(l_dirExtracted, "*" + PWGTEMPLATE.PWGTemplate.DefaultTemplateExtension) : new string[0];
                 // Exactly one .TPL is required. None, several, or a failed extraction all give
                 // IDS_UPGRADE_WRONG and restore the controls.
                 if (l_szTemplateFiles.Length != 1)
