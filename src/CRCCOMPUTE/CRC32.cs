@@ -49,8 +49,8 @@ namespace CRCCOMPUTE
             
             for (uint i = 0; i < TABLE_SIZE; i++)
             {
-                // Each entry is built MSB-first from the bit-reversed index, then reversed back on
-                // line 60, which gives the LSB-first table used by AddZone.
+                // Each entry is built MSB-first from the bit-reversed index, then reversed back by
+                // the Reflect after the inner loop, which gives the LSB-first table used by AddZone.
                 _arrTable[ i ] = Reflect( i, 8 ) << 24;
                 for (int j = 0; j< 8; j++)
                 {

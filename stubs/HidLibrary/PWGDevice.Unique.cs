@@ -1,4 +1,4 @@
-// Stand-in of a PWG III device, second part: the unique file data\UNIQUE.BIN (16-byte header with
+// Stand-in of a PWG III device: the unique file data\UNIQUE.BIN (16-byte header with
 // the section count at 12 and the version at 14, 16-byte index entries: type, 3-byte start,
 // 3-byte length, CRC32 at 7, all big-endian, then the sections), its install, backup and section
 // commands, the report of the protocol files, protocol/configuration/language install, database

@@ -1,7 +1,7 @@
 // Stand-in of a PWG III device (the firmware side of the USB link): it takes the frames PWGCommand
 // sends, answers them from its folder (files, identity.txt, log) and frames the replies. This file
 // holds the state, the framing and the identification, session, time and status commands;
-// PWGDevice.Log.cs the log, PWGDevice.Files.cs the file commands, PWGDevice.More.cs the rest.
+// PWGDevice.Log.cs the log, PWGDevice.Files.cs the file commands, PWGDevice.Unique.cs the unique file and the rest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -188,7 +188,7 @@ namespace HidLibrary
 
         /// <summary>
         /// Runs one command and returns the reply payload. Commands not handled here go to
-        /// DispatchMore (PWGDevice.More.cs).
+        /// DispatchMore (PWGDevice.Unique.cs).
         /// </summary>
         private byte[] Dispatch(byte command, byte[] parameters)
         {

@@ -355,10 +355,9 @@ namespace System.Windows.Forms
             dropDown.Items.Clear();
             foreach (RibbonItem item in button.DropDownItems)
             {
-                RibbonItem chosen = item;
                 RibbonButton itemButton = item as RibbonButton;
                 Image image = (itemButton != null && itemButton.SmallImage != null) ? itemButton.SmallImage : item.Image;
-                dropDown.Items.Add(item.Text, image, (sender, e) => button.OnDropDownItemClicked(chosen));
+                dropDown.Items.Add(item.Text, image, (sender, e) => button.OnDropDownItemClicked(item));
             }
             dropDown.Show(this, new Point(button.Bounds.Left, button.Bounds.Bottom));
         }
