@@ -44,12 +44,12 @@ namespace PWGUser
         /// </summary>
         bool Compressed = false;
 
-        s_DATA[] AllSection = new s_DATA[]  {   new s_DATA(160, 1, 1, 1, 1),
-                                                new s_DATA(161, 64, 6, 80, 48),
-                                                new s_DATA(162, 65, 7, 81, 49),
-                                                new s_DATA(163, 66, 32, 82, 50),
-                                                new s_DATA(164, 67, 33, 83, 51),
-                                                new s_DATA(165, 68, 34, 84, 52)
+        s_DATA[] AllSection = new s_DATA[]  {   new s_DATA(160, (byte)SECTION_ID.ORI, (byte)SECTION_ID.ORI, (byte)SECTION_ID.ORI, (byte)SECTION_ID.ORI),
+                                                new s_DATA(161, (byte)SECTION_ID.DIFF1, (byte)SECTION_ID.MOD1, (byte)SECTION_ID.DIFF1_DB, (byte)SECTION_ID.MOD1_DB),
+                                                new s_DATA(162, (byte)SECTION_ID.DIFF2, (byte)SECTION_ID.MOD2, (byte)SECTION_ID.DIFF2_DB, (byte)SECTION_ID.MOD2_DB),
+                                                new s_DATA(163, (byte)SECTION_ID.DIFF3, (byte)SECTION_ID.MOD3, (byte)SECTION_ID.DIFF3_DB, (byte)SECTION_ID.MOD3_DB),
+                                                new s_DATA(164, (byte)SECTION_ID.DIFF4, (byte)SECTION_ID.MOD4, (byte)SECTION_ID.DIFF4_DB, (byte)SECTION_ID.MOD4_DB),
+                                                new s_DATA(165, (byte)SECTION_ID.DIFF5, (byte)SECTION_ID.MOD5, (byte)SECTION_ID.DIFF5_DB, (byte)SECTION_ID.MOD5_DB)
                                             };
 
         public SummaryForm()
