@@ -38,16 +38,16 @@ namespace PWGBACKUPDEFS
     {
       INDEX = new PWGBACKUPDEFS.s_INDEX();
       DATA = new PWGBACKUPDEFS.s_DATA();
-      DATA.CarData.SerialNumber = new byte[8];
-      DATA.CarData.Random = new byte[2];
-      DATA.CarData.PrtFlags = new byte[4];
-      DATA.CarData.DbDiff = new byte[6];
-      DATA.CarData.FILEID = new byte[32];
-      DATA.CarData.ECUUNIQUE = new byte[32];
-      DATA.CarData.DBDIFFID = new byte[32];
-      DATA.CarData.DIFFZONE = new byte[32];
-      DATA.CarData.OriMd5 = new byte[16];
-      DATA.CarData.PrtDesc = new byte[64];
+      DATA.CarData.SerialNumber = new byte[(int)DATA_OFFSET.SERIAL_NUMBER_SIZE];
+      DATA.CarData.Random = new byte[(int)DATA_OFFSET.RANDOM_SIZE];
+      DATA.CarData.PrtFlags = new byte[(int)DATA_OFFSET.PRT_FLAGS_SIZE];
+      DATA.CarData.DbDiff = new byte[(int)DATA_OFFSET.DBDIFF_SIZE];
+      DATA.CarData.FILEID = new byte[(int)DATA_OFFSET.FILEID_SIZE];
+      DATA.CarData.ECUUNIQUE = new byte[(int)DATA_OFFSET.ECUUNIQUE_SIZE];
+      DATA.CarData.DBDIFFID = new byte[(int)DATA_OFFSET.DBDIFFID_SIZE];
+      DATA.CarData.DIFFZONE = new byte[(int)DATA_OFFSET.DIFFZONE_SIZE];
+      DATA.CarData.OriMd5 = new byte[(int)DATA_OFFSET.ORI_MD5_SIZE];
+      DATA.CarData.PrtDesc = new byte[(int)DATA_OFFSET.PRT_DESC_SIZE];
       ORI = new PWGBACKUPDEFS.s_ORI();
       MOD1 = new PWGBACKUPDEFS.s_MOD();
       MOD2 = new PWGBACKUPDEFS.s_MOD();
@@ -114,12 +114,12 @@ namespace PWGBACKUPDEFS
     public void BufferToDesc(byte[] SrcBuffer, uint Offset, ref s_DESC Desc)
     {
       Desc.Type = SrcBuffer[Offset];
-      Desc.Length = SrcBuffer[Offset + 1];
+      Desc.Length = SrcBuffer[Offset + (uint)DESC_OFFSET.LENGTH];
       Desc.Description = "";
       Desc.Raw = null;
       if (Desc.Length == 0) return;
       byte[] Desc_bytes = new byte[Desc.Length];
-      Array.Copy(SrcBuffer, Offset + 2, Desc_bytes, 0, Desc.Length);
+      Array.Copy(SrcBuffer, Offset + (uint)DESC_OFFSET.DESC, Desc_bytes, 0, Desc.Length);
       Desc.Raw = (byte[])Desc_bytes.Clone();
       if (Desc.Type == (byte)DESC_TYPE.BINARY)
       {
@@ -149,17 +149,17 @@ namespace PWGBACKUPDEFS
     }
     public void BufferToINDEX(byte[] SrcBuffer, uint Offset,ref s_INDEX INDEX)
     {
-      INDEX.Header.NumSections = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 12));
-      INDEX.Header.Version = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 14));
+      INDEX.Header.NumSections = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)HEADER_OFFSET.NUM_SECTIONS));
+      INDEX.Header.Version = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)HEADER_OFFSET.VERSION));
       INDEX.SectionList = new List<s_INDEX_ENTRY>();
       for (int i = 0; i < INDEX.Header.NumSections; i++)
       {
-        uint Index_Offset = Offset + (uint)16 + (uint)i * 16;
+        uint Index_Offset = Offset + (uint)HEADER_OFFSET.SIZE + (uint)i * (uint)INDEX_ENTRY_OFFSET.SIZE;
         s_INDEX_ENTRY temp;
         temp.Type = SrcBuffer[Index_Offset];
-        temp.Start = CNV.ReadINT24(SrcBuffer, Index_Offset+1);
-        temp.Length = CNV.ReadINT24(SrcBuffer, Index_Offset+4);
-        temp.CRC32 = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Index_Offset + 7));
+        temp.Start = CNV.ReadINT24(SrcBuffer, Index_Offset+(uint)INDEX_ENTRY_OFFSET.START);
+        temp.Length = CNV.ReadINT24(SrcBuffer, Index_Offset+(uint)INDEX_ENTRY_OFFSET.LENGTH);
+        temp.CRC32 = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Index_Offset + (int)INDEX_ENTRY_OFFSET.CRC32));
         INDEX.SectionList.Add(temp);
       }
     }
@@ -201,7 +201,7 @@ namespace PWGBACKUPDEFS
         }
       }
       
-      if (blocks.Count * 4 > O.Length)
+      if (blocks.Count * (int)DIFF_BLOCK_OFFSET.SIZE > O.Length)
       {
         DIFF.Present = false;
       }
@@ -243,69 +243,69 @@ namespace PWGBACKUPDEFS
     public void BufferToDATA(byte[] SrcBuffer, uint Offset, ref s_DATA DATA)
     {
       // SerialNumber
-      Array.Copy(SrcBuffer, Offset, DATA.CarData.SerialNumber, 0, 8);
-      DATA.CarData.CustomCode = System.Text.Encoding.Default.GetString(SrcBuffer, (int)Offset + 16, 5);
-      DATA.CarData.PWG_Type = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 10));
-      DATA.CarData.PWG_HW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 32));
-      DATA.CarData.PWG_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 34));
-      DATA.CarData.PWG_PRT_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 36));
-      DATA.CarData.PWG_Protocol = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + 48));
-      DATA.CarData.EcuFam = SrcBuffer[Offset + 50];
-      DATA.CarData.EcuModel = SrcBuffer[Offset + 51];
-      DATA.CarData.EcuOption = SrcBuffer[Offset + 52];
-      DATA.CarData.CommType = SrcBuffer[Offset + 56];
-      DATA.CarData.OriSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 64));
-      DATA.CarData.DatSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 68));
-      Array.Copy(SrcBuffer, (Int32)Offset + 72, DATA.CarData.PrtFlags, 0, 4);
-      DATA.CarData.CksCode = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 76));
-      Array.Copy(SrcBuffer, Offset + 80, DATA.CarData.Random, 0, 2);
-      Array.Copy(SrcBuffer, Offset + 88, DATA.CarData.DbDiff, 0, 6);
-      BufferToVehicleInfo(SrcBuffer, Offset + 96, ref DATA.CarData.ECUDesc);
-      Array.Copy(SrcBuffer, Offset + 320, DATA.CarData.FILEID, 0, 32);
-      int FileIDEntries = Math.Min((int)DATA.CarData.FILEID[0], (DATA.CarData.FILEID.Length - 4) / 4);
+      Array.Copy(SrcBuffer, Offset, DATA.CarData.SerialNumber, 0, (int)DATA_OFFSET.SERIAL_NUMBER_SIZE);
+      DATA.CarData.CustomCode = System.Text.Encoding.Default.GetString(SrcBuffer, (int)Offset + (int)DATA_OFFSET.CUSTOMER_CODE, 5);
+      DATA.CarData.PWG_Type = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)DATA_OFFSET.PWG_TYPE));
+      DATA.CarData.PWG_HW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)DATA_OFFSET.PWG_HW));
+      DATA.CarData.PWG_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)DATA_OFFSET.PWG_SW));
+      DATA.CarData.PWG_PRT_SW = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)DATA_OFFSET.PWG_PRT_SW));
+      DATA.CarData.PWG_Protocol = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset + (int)DATA_OFFSET.PWG_PROTOCOL));
+      DATA.CarData.EcuFam = SrcBuffer[Offset + (uint)DATA_OFFSET.ECU_FAM];
+      DATA.CarData.EcuModel = SrcBuffer[Offset + (uint)DATA_OFFSET.ECU_MODEL];
+      DATA.CarData.EcuOption = SrcBuffer[Offset + (uint)DATA_OFFSET.ECU_OPTION];
+      DATA.CarData.CommType = SrcBuffer[Offset + (uint)DATA_OFFSET.ECU_COMM_TYPE];
+      DATA.CarData.OriSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + (int)DATA_OFFSET.ECU_ORI_LENGTH));
+      DATA.CarData.DatSize = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + (int)DATA_OFFSET.ECU_DAT_LENGTH));
+      Array.Copy(SrcBuffer, (Int32)Offset + (int)DATA_OFFSET.PRT_FLAGS, DATA.CarData.PrtFlags, 0, (int)DATA_OFFSET.PRT_FLAGS_SIZE);
+      DATA.CarData.CksCode = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + (int)DATA_OFFSET.CKS_CODE));
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.RANDOM, DATA.CarData.Random, 0, (int)DATA_OFFSET.RANDOM_SIZE);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.DBDIFF, DATA.CarData.DbDiff, 0, (int)DATA_OFFSET.DBDIFF_SIZE);
+      BufferToVehicleInfo(SrcBuffer, Offset + (uint)DATA_OFFSET.DESC_ECU, ref DATA.CarData.ECUDesc);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.FILEID, DATA.CarData.FILEID, 0, (int)DATA_OFFSET.FILEID_SIZE);
+      int FileIDEntries = Math.Min((int)DATA.CarData.FILEID[(int)DATA_FILEID_OFFSET.NUMSECT], (DATA.CarData.FILEID.Length - (int)DATA_FILEID_OFFSET.ADDRESS) / 4);
       DATA.FileIDArea = new s_FILEID[FileIDEntries];
       for (int i = 0; i < FileIDEntries; i++)
       {
-        DATA.FileIDArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.FILEID, (uint)(4 + i * 4));
-        DATA.FileIDArea[i].Size = DATA.CarData.FILEID[(4 + i * 4) + 3];
+        DATA.FileIDArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.FILEID, (uint)((int)DATA_FILEID_OFFSET.ADDRESS + i * 4));
+        DATA.FileIDArea[i].Size = DATA.CarData.FILEID[((int)DATA_FILEID_OFFSET.ADDRESS + i * 4) + 3];
       }
-      Array.Copy(SrcBuffer, Offset + 352, DATA.CarData.ECUUNIQUE, 0, 32);
-      Array.Copy(SrcBuffer, Offset + 384, DATA.CarData.DBDIFFID, 0, 32);
-      int Md5Entries = Math.Min((int)DATA.CarData.DBDIFFID[1], (DATA.CarData.DBDIFFID.Length - 8) / 6);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.ECUUNIQUE, DATA.CarData.ECUUNIQUE, 0, (int)DATA_OFFSET.ECUUNIQUE_SIZE);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.DBDIFFID, DATA.CarData.DBDIFFID, 0, (int)DATA_OFFSET.DBDIFFID_SIZE);
+      int Md5Entries = Math.Min((int)DATA.CarData.DBDIFFID[(int)DATA_MD5_OFFSET.NUMSECT], (DATA.CarData.DBDIFFID.Length - (int)DATA_MD5_OFFSET.ADDRESS) / 6);
       DATA.MD5Area = new MD5COMPUTE.MD5Area[Md5Entries];
       for (int i = 0; i < Md5Entries; i++)
       {
-        DATA.MD5Area[i].Start = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)(8 + i * 6));
-        DATA.MD5Area[i].Size = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)(8 + i * 6 + 3)) - DATA.MD5Area[i].Start;
+        DATA.MD5Area[i].Start = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)((int)DATA_MD5_OFFSET.ADDRESS + i * 6));
+        DATA.MD5Area[i].Size = (int)CNV.ReadINT24(DATA.CarData.DBDIFFID, (uint)((int)DATA_MD5_OFFSET.ADDRESS + i * 6 + 3)) - DATA.MD5Area[i].Start;
       }
-      Array.Copy(SrcBuffer, Offset + 416, DATA.CarData.DIFFZONE, 0, 32);
-      int DiffZoneEntries = Math.Min((int)DATA.CarData.DIFFZONE[3], (DATA.CarData.DIFFZONE.Length - 8) / 6);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.DIFFZONE, DATA.CarData.DIFFZONE, 0, (int)DATA_OFFSET.DIFFZONE_SIZE);
+      int DiffZoneEntries = Math.Min((int)DATA.CarData.DIFFZONE[(int)DATA_DIFF_OFFSET.NUMSECT], (DATA.CarData.DIFFZONE.Length - (int)DATA_DIFF_OFFSET.ADDRESS) / 6);
       DATA.DiffArea = new s_DIFF_AREA[DiffZoneEntries];
       for (int i = 0; i < DiffZoneEntries; i++)
       {
-        DATA.DiffArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)(8 + i * 6));
-        DATA.DiffArea[i].Size = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)(8 + i * 6 + 3)) - DATA.DiffArea[i].Start;
+        DATA.DiffArea[i].Start = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)((int)DATA_DIFF_OFFSET.ADDRESS + i * 6));
+        DATA.DiffArea[i].Size = (int)CNV.ReadINT24(DATA.CarData.DIFFZONE, (uint)((int)DATA_DIFF_OFFSET.ADDRESS + i * 6 + 3)) - DATA.DiffArea[i].Start;
       }
-      Array.Copy(SrcBuffer, Offset + 448, DATA.CarData.OriMd5, 0, 16);
-      Array.Copy(SrcBuffer, Offset + 480, DATA.CarData.PrtDesc, 0, 64);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.ORI_MD5, DATA.CarData.OriMd5, 0, (int)DATA_OFFSET.ORI_MD5_SIZE);
+      Array.Copy(SrcBuffer, Offset + (uint)DATA_OFFSET.PRT_DESC, DATA.CarData.PrtDesc, 0, (int)DATA_OFFSET.PRT_DESC_SIZE);
       DATA.Present = true;
     }
     public void BufferToVehicleInfo(byte[] SrcBuffer, uint Offset, ref s_ECU_DESC ECUDesc)
     {
       uint i = 0;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.Type);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.Type);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.HW);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.HW);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.SW);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.SW);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.CAL);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.CAL);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.VIN);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.VIN);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.ECU1);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.ECU1);
       i++;
-      BufferToDesc(SrcBuffer, Offset + 32 * i, ref ECUDesc.ECU2);
+      BufferToDesc(SrcBuffer, Offset + (uint)DESC_OFFSET.SIZE * i, ref ECUDesc.ECU2);
       i++;
     }
     public void BufferToORI(byte[] SrcBuffer, uint Offset, uint Size, ref s_ORI ORI)
@@ -318,7 +318,7 @@ namespace PWGBACKUPDEFS
     {
       MOD.M = new System.IO.MemoryStream();
       BufferToDesc(SrcBuffer, Offset, ref MOD.Desc);
-      MOD.M.Write(SrcBuffer, (int)Offset + 32, (int)Size - 32);
+      MOD.M.Write(SrcBuffer, (int)Offset + (int)DESC_OFFSET.SIZE, (int)Size - (int)DESC_OFFSET.SIZE);
       MOD.Present = true;
     }
     public void AssignSection(SECTION_ID SectionID, byte[] SrcBuffer, string Desc)
@@ -365,18 +365,18 @@ namespace PWGBACKUPDEFS
     public void BufferToDIFF(byte[] SrcBuffer, uint Offset, uint Size, ref s_DIFF DIFF)
     {
       DIFF.Data.CRC32Start = CNV.ReadINT24(SrcBuffer, Offset);
-      DIFF.Data.CRC32Size = CNV.ReadINT24(SrcBuffer, Offset + 3);
-      DIFF.Data.CRC32Value = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 6));
-      BufferToDesc(SrcBuffer, Offset + 16, ref DIFF.Data.Desc);
-      DIFF.Data.NumberOfBlocks = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + 48));
+      DIFF.Data.CRC32Size = CNV.ReadINT24(SrcBuffer, Offset + (uint)DIFF_OFFSET.CRC32_SIZE);
+      DIFF.Data.CRC32Value = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + (int)DIFF_OFFSET.CRC32_VALUE));
+      BufferToDesc(SrcBuffer, Offset + (uint)DIFF_OFFSET.DESC, ref DIFF.Data.Desc);
+      DIFF.Data.NumberOfBlocks = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, (int)Offset + (int)DIFF_OFFSET.NUM_BLOCKS));
       DIFF.BlockList = new List<s_DIFF_BLOCK>();
-      long AvailableBlocks = Math.Max(((long)SrcBuffer.Length - Offset - 64) / 4, 0);
+      long AvailableBlocks = Math.Max(((long)SrcBuffer.Length - Offset - (int)DIFF_OFFSET.BLOCKS_START) / (int)DIFF_BLOCK_OFFSET.SIZE, 0);
       for (int i = 0; i < DIFF.Data.NumberOfBlocks && i < AvailableBlocks; i++)
       {
-        uint DiffOffset = Offset + 64 + (uint)i * 4;
+        uint DiffOffset = Offset + (uint)DIFF_OFFSET.BLOCKS_START + (uint)i * (uint)DIFF_BLOCK_OFFSET.SIZE;
         s_DIFF_BLOCK DiffBlock;
         DiffBlock.Address = CNV.ReadINT24(SrcBuffer, DiffOffset);
-        DiffBlock.Value = SrcBuffer[DiffOffset + 3];
+        DiffBlock.Value = SrcBuffer[DiffOffset + (uint)DIFF_BLOCK_OFFSET.VALUE];
         DIFF.BlockList.Add(DiffBlock);
       }
       DIFF.Present = true;
@@ -396,7 +396,7 @@ namespace PWGBACKUPDEFS
     public void BufferToSWPC(byte[] SrcBuffer, uint Offset, uint Size, ref s_SWPC SWPC)
     {
       SWPC.Data.Counter = CNV.ReverseUInt16(BitConverter.ToUInt16(SrcBuffer, (int)Offset));
-      SWPC.Data.Bypass = SrcBuffer[Offset+16];
+      SWPC.Data.Bypass = SrcBuffer[Offset+(uint)SWPC_OFFSET.BYPASS];
       SWPC.Present = true;
     }
     public void BufferToOTHER(byte[] SrcBuffer, uint Offset, uint Size, ref s_OTHER OTHER)
@@ -407,38 +407,38 @@ namespace PWGBACKUPDEFS
     }
     public byte[] DATAToBuffer(s_DATA DATA)
     {
-      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 1024));
-      Array.Copy(DATA.CarData.SerialNumber, 0, Buffer, 0, 8);
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)DATA_OFFSET.SIZE));
+      Array.Copy(DATA.CarData.SerialNumber, 0, Buffer, (int)DATA_OFFSET.SERIAL_NUMBER, (int)DATA_OFFSET.SERIAL_NUMBER_SIZE);
       Array.Copy(Enumerable.ToArray(Enumerable.Repeat((byte)0x00, 4)), 0, Buffer, 8, 4);
-      Array.Copy(System.Text.Encoding.Default.GetBytes(DATA.CarData.CustomCode), 0, Buffer, 16, 5);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Type)), 0, Buffer, 10, 2);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_HW)), 0, Buffer, 32, 2);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_SW)), 0, Buffer, 34, 2);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_PRT_SW)), 0, Buffer, 36, 2);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Protocol)), 0, Buffer, 48, 2);
-      Buffer[50] = DATA.CarData.EcuFam;
-      Buffer[51] = DATA.CarData.EcuModel;
-      Buffer[52] = DATA.CarData.EcuOption;
-      Buffer[56] = DATA.CarData.CommType;
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.OriSize)), 0, Buffer, 64, 4);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.DatSize)), 0, Buffer, 68, 4);
-      Array.Copy(DATA.CarData.PrtFlags, 0, Buffer, 72, 4);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.CksCode)), 0, Buffer, 76, 4);
-      Array.Copy(DATA.CarData.Random, 0, Buffer, 80, 2);
-      Array.Copy(DATA.CarData.DbDiff, 0, Buffer, 88, 6);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.Type), 0, Buffer, 96, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.HW), 0, Buffer, 128, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.SW), 0, Buffer, 160, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.CAL), 0, Buffer, 192, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.VIN), 0, Buffer, 224, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU1), 0, Buffer, 256, 32);
-      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU2), 0, Buffer, 288, 32);
-      Array.Copy(DATA.CarData.FILEID, 0, Buffer, 320, 32);
-      Array.Copy(DATA.CarData.ECUUNIQUE, 0, Buffer, 352, 32);
-      Array.Copy(DATA.CarData.DBDIFFID, 0, Buffer, 384, 32);
-      Array.Copy(DATA.CarData.DIFFZONE, 0, Buffer, 416, 32);
-      Array.Copy(DATA.CarData.OriMd5, 0, Buffer, 448, 16);
-      Array.Copy(DATA.CarData.PrtDesc, 0, Buffer, 480, 64);
+      Array.Copy(System.Text.Encoding.Default.GetBytes(DATA.CarData.CustomCode), 0, Buffer, (int)DATA_OFFSET.CUSTOMER_CODE, 5);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Type)), 0, Buffer, (int)DATA_OFFSET.PWG_TYPE, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_HW)), 0, Buffer, (int)DATA_OFFSET.PWG_HW, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_SW)), 0, Buffer, (int)DATA_OFFSET.PWG_SW, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_PRT_SW)), 0, Buffer, (int)DATA_OFFSET.PWG_PRT_SW, 2);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(DATA.CarData.PWG_Protocol)), 0, Buffer, (int)DATA_OFFSET.PWG_PROTOCOL, 2);
+      Buffer[(int)DATA_OFFSET.ECU_FAM] = DATA.CarData.EcuFam;
+      Buffer[(int)DATA_OFFSET.ECU_MODEL] = DATA.CarData.EcuModel;
+      Buffer[(int)DATA_OFFSET.ECU_OPTION] = DATA.CarData.EcuOption;
+      Buffer[(int)DATA_OFFSET.ECU_COMM_TYPE] = DATA.CarData.CommType;
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.OriSize)), 0, Buffer, (int)DATA_OFFSET.ECU_ORI_LENGTH, 4);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.DatSize)), 0, Buffer, (int)DATA_OFFSET.ECU_DAT_LENGTH, 4);
+      Array.Copy(DATA.CarData.PrtFlags, 0, Buffer, (int)DATA_OFFSET.PRT_FLAGS, (int)DATA_OFFSET.PRT_FLAGS_SIZE);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DATA.CarData.CksCode)), 0, Buffer, (int)DATA_OFFSET.CKS_CODE, 4);
+      Array.Copy(DATA.CarData.Random, 0, Buffer, (int)DATA_OFFSET.RANDOM, (int)DATA_OFFSET.RANDOM_SIZE);
+      Array.Copy(DATA.CarData.DbDiff, 0, Buffer, (int)DATA_OFFSET.DBDIFF, (int)DATA_OFFSET.DBDIFF_SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.Type), 0, Buffer, (int)DATA_OFFSET.DESC_ECU_TYPE, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.HW), 0, Buffer, (int)DATA_OFFSET.DESC_ECU_HW, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.SW), 0, Buffer, (int)DATA_OFFSET.DESC_ECU_SW, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.CAL), 0, Buffer, (int)DATA_OFFSET.DESC_ECU_CAL, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.VIN), 0, Buffer, (int)DATA_OFFSET.DESC_ECU_VIN, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU1), 0, Buffer, (int)DATA_OFFSET.DESC_ECU1, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DescToBuffer(DATA.CarData.ECUDesc.ECU2), 0, Buffer, (int)DATA_OFFSET.DESC_ECU2, (int)DESC_OFFSET.SIZE);
+      Array.Copy(DATA.CarData.FILEID, 0, Buffer, (int)DATA_OFFSET.FILEID, (int)DATA_OFFSET.FILEID_SIZE);
+      Array.Copy(DATA.CarData.ECUUNIQUE, 0, Buffer, (int)DATA_OFFSET.ECUUNIQUE, (int)DATA_OFFSET.ECUUNIQUE_SIZE);
+      Array.Copy(DATA.CarData.DBDIFFID, 0, Buffer, (int)DATA_OFFSET.DBDIFFID, (int)DATA_OFFSET.DBDIFFID_SIZE);
+      Array.Copy(DATA.CarData.DIFFZONE, 0, Buffer, (int)DATA_OFFSET.DIFFZONE, (int)DATA_OFFSET.DIFFZONE_SIZE);
+      Array.Copy(DATA.CarData.OriMd5, 0, Buffer, (int)DATA_OFFSET.ORI_MD5, (int)DATA_OFFSET.ORI_MD5_SIZE);
+      Array.Copy(DATA.CarData.PrtDesc, 0, Buffer, (int)DATA_OFFSET.PRT_DESC, (int)DATA_OFFSET.PRT_DESC_SIZE);
       return Buffer;
     }
 
@@ -448,12 +448,12 @@ namespace PWGBACKUPDEFS
     }
     public byte[] DescToBuffer(s_DESC Desc)
     {
-      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 32));
-      Buffer[0] = Desc.Type;
-      Buffer[1] = Desc.Length;
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)DESC_OFFSET.SIZE));
+      Buffer[(int)DESC_OFFSET.TYPE] = Desc.Type;
+      Buffer[(int)DESC_OFFSET.LENGTH] = Desc.Length;
       byte[] _buff;
       _buff = Desc.Raw ?? System.Text.Encoding.ASCII.GetBytes(Desc.Description);
-      Array.Copy(_buff, 0, Buffer, 2, _buff.Length);
+      Array.Copy(_buff, 0, Buffer, (int)DESC_OFFSET.DESC, _buff.Length);
       return Buffer;
     }
 
@@ -464,26 +464,26 @@ namespace PWGBACKUPDEFS
 
     public byte[] MODToBuffer(s_MOD MOD)//it is assumed that MOD.DESC already contains the description as needed.
     {
-      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)MOD.M.Length + 32));
-      Array.Copy(DescToBuffer(MOD.Desc), 0, Buffer, 0, 32);
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)MOD.M.Length + (int)DESC_OFFSET.SIZE));
+      Array.Copy(DescToBuffer(MOD.Desc), 0, Buffer, 0, (int)DESC_OFFSET.SIZE);
       MOD.M.Position = 0;
-      MOD.M.Read(Buffer, 32, (int)MOD.M.Length);
+      MOD.M.Read(Buffer, (int)DESC_OFFSET.SIZE, (int)MOD.M.Length);
       return Buffer;
     }
     public byte[] DIFFToBuffer(s_DIFF DIFF)//it is assumed that DIFF.DESC already contains the description as needed.
     {
-      int size = 64 + 4 * DIFF.BlockList.Count;
+      int size = (int)DIFF_OFFSET.BLOCKS_START + (int)DIFF_BLOCK_OFFSET.SIZE * DIFF.BlockList.Count;
       byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, size));
-      Array.Copy(DescToBuffer(DIFF.Data.Desc), 0, Buffer, 16, 32);
-      CNV.WriteINT24(DIFF.Data.CRC32Start, Buffer, 0);
-      CNV.WriteINT24(DIFF.Data.CRC32Size, Buffer, 3);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.CRC32Value)), 0, Buffer, 6, 4);
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.NumberOfBlocks)), 0, Buffer, 48, 4);
+      Array.Copy(DescToBuffer(DIFF.Data.Desc), 0, Buffer, (int)DIFF_OFFSET.DESC, (int)DESC_OFFSET.SIZE);
+      CNV.WriteINT24(DIFF.Data.CRC32Start, Buffer, (uint)DIFF_OFFSET.CRC32_START);
+      CNV.WriteINT24(DIFF.Data.CRC32Size, Buffer, (uint)DIFF_OFFSET.CRC32_SIZE);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.CRC32Value)), 0, Buffer, (int)DIFF_OFFSET.CRC32_VALUE, 4);
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt32(DIFF.Data.NumberOfBlocks)), 0, Buffer, (int)DIFF_OFFSET.NUM_BLOCKS, 4);
       for (int i = 0; i < DIFF.BlockList.Count; i++)
       {
-        uint DiffOffset = (uint)(64 + i * 4);
+        uint DiffOffset = (uint)((int)DIFF_OFFSET.BLOCKS_START + i * (int)DIFF_BLOCK_OFFSET.SIZE);
         CNV.WriteINT24(DIFF.BlockList.ElementAt(i).Address, Buffer, DiffOffset);
-        Buffer[DiffOffset + 3] = DIFF.BlockList.ElementAt(i).Value;
+        Buffer[DiffOffset + (uint)DIFF_BLOCK_OFFSET.VALUE] = DIFF.BlockList.ElementAt(i).Value;
       }
       return Buffer;
     }
@@ -507,15 +507,15 @@ namespace PWGBACKUPDEFS
     }
     public byte[] SWPCToBuffer(s_SWPC SWPC)
     {
-      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, 128));
-      Buffer[16] = SWPC.Data.Bypass;
-      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(SWPC.Data.Counter)), 0, Buffer, 0, 2);
+      byte[] Buffer = Enumerable.ToArray(Enumerable.Repeat((byte)0xFF, (int)SWPC_OFFSET.SIZE));
+      Buffer[(int)SWPC_OFFSET.BYPASS] = SWPC.Data.Bypass;
+      Array.Copy(BitConverter.GetBytes(CNV.ReverseUInt16(SWPC.Data.Counter)), 0, Buffer, (int)SWPC_OFFSET.COUNTER, 2);
       return Buffer;
     }
     public int CreateCompressedMod(ref byte[] Buff)
     {
       int Result;
-      byte[] Desc = new byte[32];
+      byte[] Desc = new byte[(int)DESC_OFFSET.SIZE];
       byte[] Data = new byte[Buff.Length - Desc.Length];
       Array.Copy(Buff, 0, Desc, 0, Desc.Length);
       Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);
@@ -530,7 +530,7 @@ namespace PWGBACKUPDEFS
     public int DecompressMod(ref byte[] Buff)
     {
       int Result;
-      byte[] Desc = new byte[32];
+      byte[] Desc = new byte[(int)DESC_OFFSET.SIZE];
       byte[] Data = new byte[Buff.Length - Desc.Length];
       Array.Copy(Buff, 0, Desc, 0, Desc.Length);
       Array.Copy(Buff, Desc.Length, Data, 0, Data.Length);

@@ -27,9 +27,9 @@ namespace PWGDATALOGGING
             readSignals(DataFile, ref Signals);
             r_Index = new s_RESULT_INDEX();
             Signals.ForEach(x => r_Index.DATALENGHT += x.Lenght);
-            r_Index.SIZE = r_Index.DATALENGHT + 2 + 4;
-            r_Index.CHECKSUM = r_Index.SIZE - 2;
-            r_Index.TIMESTAMP = r_Index.SIZE - 2 - 4;
+            r_Index.SIZE = r_Index.DATALENGHT + (int)e_RESULT.CHECKSUMLENGHT + (int)e_RESULT.TIMESTAMPSIZE;
+            r_Index.CHECKSUM = r_Index.SIZE - (int)e_RESULT.CHECKSUMLENGHT;
+            r_Index.TIMESTAMP = r_Index.SIZE - (int)e_RESULT.CHECKSUMLENGHT - (int)e_RESULT.TIMESTAMPSIZE;
 
             readResults(DataFile, ref Results);
 
@@ -40,8 +40,8 @@ namespace PWGDATALOGGING
 
         private void readHeader(byte[] Src)
         {
-            Header.Version = new byte[2];
-            Array.Copy(Src, 0, Header.Version, 0, 2);
+            Header.Version = new byte[(int)e_HEADER.VERSION_LENGHT];
+            Array.Copy(Src, (int)e_HEADER.VERSION, Header.Version, 0, (int)e_HEADER.VERSION_LENGHT);
             Version Ver = new Version(Header.Version[0], Header.Version[1]);
             if (Ver.Equals(new Version(1, 0)))
             {
@@ -49,52 +49,52 @@ namespace PWGDATALOGGING
             }
             else
                 Shift = 0;
-            Header.Signal = Src[2];
+            Header.Signal = Src[(int)e_HEADER.SIGNAL];
 
         }
 
         private void readSignals(byte[] Src, ref List<s_SIGNAL> Signals)
         {
-            int offset = 16;
+            int offset = (int)e_HEADER.SIZE;
 
             for (int i = 0; i < Header.Signal; i++)
             {
                 s_SIGNAL element = new s_SIGNAL();                
 
                 element.StartPosition = Src[offset+Shift];
-                element.Lenght = Src[offset + 1 + Shift];
-                element.ByteOrder = Src[offset + 2 + Shift];
+                element.Lenght = Src[offset + (int)e_SIGNAL.VALUE_LENGHT + Shift];
+                element.ByteOrder = Src[offset + (int)e_SIGNAL.BYTEORDER + Shift];
 
-                element.p1 = new byte[4];
-                element.p2 = new byte[4];
-                element.p3 = new byte[4];
-                element.p4 = new byte[4];
+                element.p1 = new byte[(int)e_SIGNAL.PARAMETERLENGHT];
+                element.p2 = new byte[(int)e_SIGNAL.PARAMETERLENGHT];
+                element.p3 = new byte[(int)e_SIGNAL.PARAMETERLENGHT];
+                element.p4 = new byte[(int)e_SIGNAL.PARAMETERLENGHT];
 
-                Array.Copy(Src, offset + 4 + Shift, element.p1, 0, 4);
-                Array.Copy(Src, offset + 8 + Shift, element.p2, 0, 4);
-                Array.Copy(Src, offset + 12 + Shift, element.p3, 0, 4);
-                Array.Copy(Src, offset + 16 + Shift, element.p4, 0, 4);
+                Array.Copy(Src, offset + (int)e_SIGNAL.P1 + Shift, element.p1, 0, (int)e_SIGNAL.PARAMETERLENGHT);
+                Array.Copy(Src, offset + (int)e_SIGNAL.P2 + Shift, element.p2, 0, (int)e_SIGNAL.PARAMETERLENGHT);
+                Array.Copy(Src, offset + (int)e_SIGNAL.P3 + Shift, element.p3, 0, (int)e_SIGNAL.PARAMETERLENGHT);
+                Array.Copy(Src, offset + (int)e_SIGNAL.P4 + Shift, element.p4, 0, (int)e_SIGNAL.PARAMETERLENGHT);
 
-                element.Minimum = new byte[4];
-                element.Maximum = new byte[4];
+                element.Minimum = new byte[(int)e_SIGNAL.EXTREMELENGHT];
+                element.Maximum = new byte[(int)e_SIGNAL.EXTREMELENGHT];
 
-                Array.Copy(Src, offset + 20 + Shift, element.Minimum, 0, 4);
-                Array.Copy(Src, offset + 24 + Shift, element.Maximum, 0, 4);
+                Array.Copy(Src, offset + (int)e_SIGNAL.MINSTART + Shift, element.Minimum, 0, (int)e_SIGNAL.EXTREMELENGHT);
+                Array.Copy(Src, offset + (int)e_SIGNAL.MAXSTART + Shift, element.Maximum, 0, (int)e_SIGNAL.EXTREMELENGHT);
 
-                element.Description = new byte[32];
+                element.Description = new byte[(int)e_SIGNAL.DESCRIPTIONLENGHT];
 
-                Array.Copy(Src, offset + 32 + Shift, element.Description, 0, 32);
+                Array.Copy(Src, offset + (int)e_SIGNAL.DESCRIPTION + Shift, element.Description, 0, (int)e_SIGNAL.DESCRIPTIONLENGHT);
 
                 Signals.Add(element);
 
-                offset += 64+Shift;
+                offset += (int)e_SIGNAL.SIZE+Shift;
             }
 
         }
 
         private void readResults(byte[] Src, ref List<s_RESULT> Results)
         {
-            int offset = 16 + (64 + Shift) * Header.Signal;
+            int offset = (int)e_HEADER.SIZE + ((int)e_SIGNAL.SIZE + Shift) * Header.Signal;
             byte[] dataBuffer = new byte[Src.Length - offset];
             Array.Copy(Src, offset, dataBuffer, 0, dataBuffer.Length);
             int recordOffset = 0;
@@ -102,17 +102,17 @@ namespace PWGDATALOGGING
             {
                 s_RESULT Result = new s_RESULT();
                 Result.Data = new byte[r_Index.DATALENGHT];
-                Result.Checksum = new byte[2];
-                Result.TimeStamp = new byte[4];
+                Result.Checksum = new byte[(int)e_RESULT.CHECKSUMLENGHT];
+                Result.TimeStamp = new byte[(int)e_RESULT.TIMESTAMPSIZE];
 
                 Array.Copy(dataBuffer, recordOffset, Result.Data, 0, r_Index.DATALENGHT);
-                Array.Copy(dataBuffer, recordOffset + r_Index.TIMESTAMP, Result.TimeStamp, 0, 4);
-                Array.Copy(dataBuffer, recordOffset + r_Index.CHECKSUM, Result.Checksum, 0, 2);
+                Array.Copy(dataBuffer, recordOffset + r_Index.TIMESTAMP, Result.TimeStamp, 0, (int)e_RESULT.TIMESTAMPSIZE);
+                Array.Copy(dataBuffer, recordOffset + r_Index.CHECKSUM, Result.Checksum, 0, (int)e_RESULT.CHECKSUMLENGHT);
 
-                byte[] input = new byte[r_Index.DATALENGHT+4];
+                byte[] input = new byte[r_Index.DATALENGHT+(int)e_RESULT.TIMESTAMPSIZE];
 
                 Array.Copy(Result.Data, 0, input, 0, r_Index.DATALENGHT);
-                Array.Copy(Result.TimeStamp, 0, input, r_Index.TIMESTAMP, 4);
+                Array.Copy(Result.TimeStamp, 0, input, r_Index.TIMESTAMP, (int)e_RESULT.TIMESTAMPSIZE);
 
                 if (checksumCorrect(input, Result.Checksum))
                 {

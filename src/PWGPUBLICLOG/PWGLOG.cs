@@ -95,12 +95,12 @@ namespace PWGPUBLICLOG
         /// <remarks></remarks>
         protected void DecodeHeader(byte[] Data)
         {
-            byte[] locHeader = new byte[32];
-            Array.Copy(Data, 0, locHeader, 0, 32);
+            byte[] locHeader = new byte[(int)LOG_HEADER_OFFSET.SIZE];
+            Array.Copy(Data, 0, locHeader, 0, (int)LOG_HEADER_OFFSET.SIZE);
 
 
             // Read the firmware version, then decode the rest of the header
-            Header.Version = locHeader[0];
+            Header.Version = locHeader[(int)LOG_HEADER_OFFSET.VERSION];
             if (Header.Version == 0)
                 XorBuffer(Data, 1, 31, 0x3C, new byte[] { 0x00, 0xFF }, locHeader, 1);
             else
@@ -167,12 +167,12 @@ namespace PWGPUBLICLOG
         {
             byte[] locBuf = new byte[8];
 
-            XorBuffer(Data, 32 + Offset, 8, 0x3C, null, locBuf, 0);
+            XorBuffer(Data, (uint)LOG_HEADER_OFFSET.SIZE + Offset, 8, 0x3C, null, locBuf, 0);
             uint origSize = CNV.ReadINT24(locBuf, 0);
 
             byte[] buffSrc = new byte[compSize - 8];
 
-            XorBuffer(Data, 32 + Offset + 8, compSize - 8, 0x3C, null, buffSrc, 0);
+            XorBuffer(Data, (uint)LOG_HEADER_OFFSET.SIZE + Offset + 8, compSize - 8, 0x3C, null, buffSrc, 0);
 
             decodedData = new byte[origSize];
 
@@ -201,7 +201,7 @@ namespace PWGPUBLICLOG
             if (Header.ECUDesc.Present)
             {
                 LogData.ECUDesc = new byte[(int)Header.ECUDesc.Size];
-                XorBuffer(Data, 32 + Header.EEprom.Size + Header.Backup.Size + Header.History.Size + Header.Micro.Size, Header.ECUDesc.Size, 0x3C, null, LogData.ECUDesc, 0);
+                XorBuffer(Data, (uint)LOG_HEADER_OFFSET.SIZE + Header.EEprom.Size + Header.Backup.Size + Header.History.Size + Header.Micro.Size, Header.ECUDesc.Size, 0x3C, null, LogData.ECUDesc, 0);
                 if (Array.TrueForAll(LogData.ECUDesc, x => x == 0xFF) == false)
                 {
                     PWGBACKUPDEFS.PWGSTRUCTURE PWGSTRUCT = new PWGSTRUCTURE();
@@ -245,7 +245,7 @@ namespace PWGPUBLICLOG
                 if (FoundAt < 0) return;
 
                 // Find our record's length [1Byte]
-                int RecordLeng = orderedRecord[FoundAt + 2];
+                int RecordLeng = orderedRecord[FoundAt + (int)EEPROM_RECORD_OFFSET.LENGTH];
                 // Verify that the record's footer [2bytes] follows the data
                 int NextRecord = FoundAt + RecordLeng + 3;
                 if (orderedRecord[NextRecord] == (byte)0x55 && orderedRecord[NextRecord + 1]==(byte)0xBB)
@@ -318,11 +318,11 @@ namespace PWGPUBLICLOG
         private void AddRecord(byte[] SrcBuffer, int Offset)
         {
             s_EEPROM_RECORD Record = new s_EEPROM_RECORD();
-            Record.Length = SrcBuffer[Offset + 2];
-            Record.Time = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, Offset + 4));
-            Record.Flag = SrcBuffer[Offset + 3];
+            Record.Length = SrcBuffer[Offset + (int)EEPROM_RECORD_OFFSET.LENGTH];
+            Record.Time = CNV.ReverseUInt32(BitConverter.ToUInt32(SrcBuffer, Offset + (int)EEPROM_RECORD_OFFSET.TIME));
+            Record.Flag = SrcBuffer[Offset + (int)EEPROM_RECORD_OFFSET.FLAG];
             Record.Data = new byte[Record.Length - 6];
-            Array.Copy(SrcBuffer, Offset + 8, Record.Data, 0, Record.Data.Length);
+            Array.Copy(SrcBuffer, Offset + (int)EEPROM_RECORD_OFFSET.DATA, Record.Data, 0, Record.Data.Length);
             Record.Checksum = SrcBuffer[Offset + Record.Length + 2];
 
             RecordList.Add(Record);
